@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class GroundPanel : MonoBehaviour {
+    public GameObject zpScroll,xqScroll;
+
+    public void CloseBtn() {
+
+    }
+}
