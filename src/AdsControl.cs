@@ -102,10 +102,15 @@ public class AdsControl : MonoBehaviour
 
 	public bool ShowReward(AdCallback call)
 	{
-	    // Grants the reward at once, whether or not an ad is ready, and shows nothing.
-	    call.Invoke(AdvertCode.Reward);
-		return true;
-
+		if(isRewardReady())
+		{
+			ad_call = call;
+			showRewardAd();
+			return true;
+		}
+		loadRewardAd();
+		DoCallback(AdvertCode.None);
+		return false;
 	}
 
 	// Use this for initialization

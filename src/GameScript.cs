@@ -73,7 +73,7 @@ public class itemBtn : MonoBehaviour
     /// 初始化
     /// </summary>
     /// <param name="nClickEvents"></param>
-    public void InitBtn(ClickEvents nClickEvents ,object idData)
+    public void InitBtn(ClickEvents nClickEvents ,object idData = null)
     {
         // Assignment replaces any handler added before with +=, so each button has at most the one
         // given here.

@@ -61,7 +61,7 @@ public static class SaveData
     /// <summary>
     /// 生产存储数据
     /// </summary>
-    public static void ProduceData()
+    public static string ProduceData()
     {
         // Each entry is keyed "name;type" so LoadData can split on ';' and restore the right
         // PlayerPrefs type, for example "PlayCount;int" maps to 3.
@@ -77,10 +77,8 @@ public static class SaveData
                 hashTable[item.Key.ToString() + ";int"] = GetSaveDataInt(item.Key.ToString());
             }
         }
-        // The encoded snapshot stays local and nothing is returned, so this method currently has
-        // no effect outside itself.
         var jsonData = MiniJSON.jsonEncode(hashTable);
-        return;
+        return jsonData;
     }
     /// <summary>
     /// 加载存储的数据

@@ -87,6 +87,7 @@ public class SelfData : MonoBehaviour
         nInstace = this;
 
         masonry = PlayerPrefs.GetInt(saveMasonry);
+        long.TryParse(PlayerPrefs.GetString(saveMaxAtt), out maxAtt);
         maxTime = PlayerPrefs.GetInt(saveMaxTime);
         maxKing = PlayerPrefs.GetString(saveMaxKing);
         playNumber = PlayerPrefs.GetInt(savePlayNumber);

@@ -62,7 +62,7 @@ public class TipsPanel : MonoBehaviour
             twoPanel.transform.Find("Title").GetComponent<Text>().text = nTitle;
             twoPanel.transform.Find("Body").GetComponent<Text>().text = nBody;
             twoPanel.transform.Find("YesBtn").GetComponent<itemBtn>().InitBtn(backEvent, nData);
-            UIAnima.ShowPanelAnima(twoPanel.transform, null);
+            UIAnima.ShowPanelAnima(twoPanel.transform, CallShowTips);
         }
     }
 

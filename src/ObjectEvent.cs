@@ -1,0 +1,4 @@
+/// <summary>
+/// Maker that ObjectPool calls for a new object when the pool is empty.
+/// </summary>
+public delegate T ObjectEvent<T>();
