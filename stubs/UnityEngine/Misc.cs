@@ -48,15 +48,10 @@ namespace UnityEngine
             }
         }
 
-        // The version of the program that runs the game.
+        // The game's version, as the player settings give it: the version of the game's scripts (src/Game.csproj).
         public static string version
         {
-            get
-            {
-                Assembly entry = Assembly.GetEntryAssembly();
-                Version v = entry == null ? null : entry.GetName().Version;
-                return v == null ? "1.0.0" : v.ToString(3);
-            }
+            get { return Assembly.Load("Game").GetName().Version.ToString(3); }
         }
 
         public static string dataPath
