@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Text.Json;
 
 namespace Umeng
 {
@@ -100,195 +100,43 @@ namespace Umeng
         /// </summary>
         public static JSONNode Parse(string aJSON)
         {
-            int pos = 0;
-            JSONNode node = ParseValue(aJSON, ref pos);
-            SkipSpace(aJSON, ref pos);
-            if (pos < aJSON.Length)
-                throw Error(pos, "text after the value");
-            return node;
-        }
-
-        private static JSONNode ParseValue(string aJSON, ref int pos)
-        {
-            SkipSpace(aJSON, ref pos);
-            if (pos >= aJSON.Length)
-                throw Error(pos, "a value expected");
-            char c = aJSON[pos];
-            if (c == '{')
-                return ParseObject(aJSON, ref pos);
-            if (c == '[')
-                return ParseArray(aJSON, ref pos);
-            if (c == '"')
-                return new JSONString(ParseString(aJSON, ref pos));
-            if (c == '-' || (c >= '0' && c <= '9'))
-                return ParseNumber(aJSON, ref pos);
-            if (ParseWord(aJSON, ref pos, "true"))
-                return new JSONBool(true);
-            if (ParseWord(aJSON, ref pos, "false"))
-                return new JSONBool(false);
-            if (ParseWord(aJSON, ref pos, "null"))
-                return new JSONNull();
-            throw Error(pos, "a value expected");
-        }
-
-        private static JSONNode ParseObject(string aJSON, ref int pos)
-        {
-            JSONObject node = new JSONObject();
-            pos++;
-            SkipSpace(aJSON, ref pos);
-            if (pos < aJSON.Length && aJSON[pos] == '}')
+            try
             {
-                pos++;
-                return node;
-            }
-            while (true)
-            {
-                SkipSpace(aJSON, ref pos);
-                if (pos >= aJSON.Length || aJSON[pos] != '"')
-                    throw Error(pos, "a key expected");
-                string key = ParseString(aJSON, ref pos);
-                SkipSpace(aJSON, ref pos);
-                if (pos >= aJSON.Length || aJSON[pos] != ':')
-                    throw Error(pos, "':' expected");
-                pos++;
-                node[key] = ParseValue(aJSON, ref pos);
-                SkipSpace(aJSON, ref pos);
-                if (pos < aJSON.Length && aJSON[pos] == ',')
+                using (JsonDocument document = JsonDocument.Parse(aJSON))
                 {
-                    pos++;
-                    continue;
+                    return FromElement(document.RootElement);
                 }
-                if (pos < aJSON.Length && aJSON[pos] == '}')
-                {
-                    pos++;
+            }
+            catch (JsonException e)
+            {
+                throw new FormatException("JSON Parse: " + e.Message, e);
+            }
+        }
+
+        private static JSONNode FromElement(JsonElement aElement)
+        {
+            switch (aElement.ValueKind)
+            {
+                case JsonValueKind.Object:
+                    JSONObject node = new JSONObject();
+                    foreach (JsonProperty property in aElement.EnumerateObject())
+                        node[property.Name] = FromElement(property.Value);
                     return node;
-                }
-                throw Error(pos, "',' or '}' expected");
+                case JsonValueKind.Array:
+                    JSONArray array = new JSONArray();
+                    foreach (JsonElement item in aElement.EnumerateArray())
+                        array.Add(null, FromElement(item));
+                    return array;
+                case JsonValueKind.String:
+                    return new JSONString(aElement.GetString());
+                case JsonValueKind.Number:
+                    return new JSONNumber(aElement.GetDouble());
+                case JsonValueKind.True:
+                case JsonValueKind.False:
+                    return new JSONBool(aElement.GetBoolean());
+                default:
+                    return new JSONNull();
             }
-        }
-
-        private static JSONNode ParseArray(string aJSON, ref int pos)
-        {
-            JSONArray node = new JSONArray();
-            pos++;
-            SkipSpace(aJSON, ref pos);
-            if (pos < aJSON.Length && aJSON[pos] == ']')
-            {
-                pos++;
-                return node;
-            }
-            while (true)
-            {
-                node.Add(null, ParseValue(aJSON, ref pos));
-                SkipSpace(aJSON, ref pos);
-                if (pos < aJSON.Length && aJSON[pos] == ',')
-                {
-                    pos++;
-                    continue;
-                }
-                if (pos < aJSON.Length && aJSON[pos] == ']')
-                {
-                    pos++;
-                    return node;
-                }
-                throw Error(pos, "',' or ']' expected");
-            }
-        }
-
-        private static string ParseString(string aJSON, ref int pos)
-        {
-            StringBuilder result = new StringBuilder();
-            pos++;
-            while (pos < aJSON.Length)
-            {
-                char c = aJSON[pos++];
-                if (c == '"')
-                    return result.ToString();
-                if (c < ' ')
-                    throw Error(pos - 1, "control character in a string");
-                if (c != '\\')
-                {
-                    result.Append(c);
-                    continue;
-                }
-                if (pos >= aJSON.Length)
-                    break;
-                c = aJSON[pos++];
-                switch (c)
-                {
-                    case '"': result.Append('"'); break;
-                    case '\\': result.Append('\\'); break;
-                    case '/': result.Append('/'); break;
-                    case 'b': result.Append('\b'); break;
-                    case 'f': result.Append('\f'); break;
-                    case 'n': result.Append('\n'); break;
-                    case 'r': result.Append('\r'); break;
-                    case 't': result.Append('\t'); break;
-                    case 'u':
-                        int code;
-                        if (pos + 4 > aJSON.Length || !int.TryParse(aJSON.Substring(pos, 4), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out code))
-                            throw Error(pos, "four hex digits expected");
-                        result.Append((char)code);
-                        pos += 4;
-                        break;
-                    default:
-                        throw Error(pos - 1, "unknown escape");
-                }
-            }
-            throw Error(pos, "unterminated string");
-        }
-
-        private static JSONNode ParseNumber(string aJSON, ref int pos)
-        {
-            int start = pos;
-            if (aJSON[pos] == '-')
-                pos++;
-            if (pos < aJSON.Length && aJSON[pos] == '0')
-                pos++;
-            else if (!SkipDigits(aJSON, ref pos))
-                throw Error(pos, "a digit expected");
-            if (pos < aJSON.Length && aJSON[pos] == '.')
-            {
-                pos++;
-                if (!SkipDigits(aJSON, ref pos))
-                    throw Error(pos, "a digit expected");
-            }
-            if (pos < aJSON.Length && (aJSON[pos] == 'e' || aJSON[pos] == 'E'))
-            {
-                pos++;
-                if (pos < aJSON.Length && (aJSON[pos] == '+' || aJSON[pos] == '-'))
-                    pos++;
-                if (!SkipDigits(aJSON, ref pos))
-                    throw Error(pos, "a digit expected");
-            }
-            return new JSONNumber(double.Parse(aJSON.Substring(start, pos - start), NumberStyles.Float, CultureInfo.InvariantCulture));
-        }
-
-        private static bool SkipDigits(string aJSON, ref int pos)
-        {
-            int start = pos;
-            while (pos < aJSON.Length && aJSON[pos] >= '0' && aJSON[pos] <= '9')
-                pos++;
-            return pos > start;
-        }
-
-        private static bool ParseWord(string aJSON, ref int pos, string aWord)
-        {
-            if (string.CompareOrdinal(aJSON, pos, aWord, 0, aWord.Length) != 0)
-                return false;
-            pos += aWord.Length;
-            return true;
-        }
-
-        private static void SkipSpace(string aJSON, ref int pos)
-        {
-            while (pos < aJSON.Length && (aJSON[pos] == ' ' || aJSON[pos] == '\t' || aJSON[pos] == '\n' || aJSON[pos] == '\r'))
-                pos++;
-        }
-
-        private static FormatException Error(int pos, string aWhat)
-        {
-            return new FormatException("JSON Parse: " + aWhat + " at " + pos);
         }
     }
 }
