@@ -53,7 +53,7 @@ public static class Commands
                     else
                     {
                         Transform t = Find(parts, 2, output);
-                        if (t != null && !t.gameObject.activeSelf)
+                        if (t != null && !t.gameObject.activeInHierarchy)
                         {
                             output.WriteLine(parts[1] + " is hidden");
                         }

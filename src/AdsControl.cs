@@ -85,10 +85,10 @@ public class AdsControl : MonoBehaviour
 
 	public bool ShowInsert(AdCallback call)
 	{
-		// ad_call is stored only when an ad is shown; listener events later hand it the result.
+		// Listener events later hand ad_call the result; with no ad ready it hears None at once.
+		ad_call = call;
 		if(isInsertReady())
 		{
-			ad_call = call;
 			showInsertAd();
 			return true;
 		}
@@ -102,9 +102,9 @@ public class AdsControl : MonoBehaviour
 
 	public bool ShowReward(AdCallback call)
 	{
+		ad_call = call;
 		if(isRewardReady())
 		{
-			ad_call = call;
 			showRewardAd();
 			return true;
 		}

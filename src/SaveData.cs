@@ -158,7 +158,10 @@ public static class SaveData
             "MaxTime",
             "MaxKingName",
             "MaxKingAtt",
-            "TalentData"
+            "TalentData",
+            "clearance",
+            "maxClearanceAtt",
+            "maxClearanceCoin"
         };
         if(saveKeys.Count == 0)
         {

@@ -76,10 +76,6 @@ public class TaskService : MonoBehaviour
         {
             yield return null;
             IEnumerator e = _handle();
-            if (e != null && !e.MoveNext())
-            {
-                e.Reset();
-            }
             while (_running)
             {
                 if (_paused)
