@@ -261,10 +261,12 @@ public class SystemAdsTests : SystemPlay
         Assert.Contains("Ads Config None", log);
         Assert.False(AdsControl.Instance.CanReward());
         Assert.False(AdsControl.Instance.ShowReward(codes.Add));
+        Assert.Equal(AdvertCode.None, codes[2]);
         NewGame();
         Do("click Canvas/MainPanel/AddMonsterBtn");
         Yes();
         Assert.Equal("0", Text("Canvas/MainPanel/masonryT"));
+        Assert.Equal(LanguageControy.GetTxt("1100"), Text("Canvas/PanelAnima/animaPanel/animaText"));
     }
 }
 

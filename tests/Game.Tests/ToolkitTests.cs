@@ -191,6 +191,7 @@ public class ToolDeviceTests : Play
 
         // Not the editor (analytics are sent), and the platform checks agree with Application.platform.
         Assert.False(PlatformTool.IsEditor);
+        Assert.True(PlatformTool.IsPCNoE);
         Assert.Equal(Application.platform == RuntimePlatform.Android, PlatformTool.IsAndroidNoE);
         Assert.Equal(Application.platform == RuntimePlatform.IPhonePlayer, PlatformTool.IsIOSNoE);
     }
@@ -350,24 +351,30 @@ public class ToolTimeTests : Play
         Assert.Same(a, pool.Alloc());
         Assert.Null(pool.Alloc());
 
-        // A task runs its steps on the game clock and reports its natural end.
+        // A task runs its steps on the game clock, its first wait too, and reports its natural end;
+        // so does a task with no steps.
         List<string> steps = new List<string>();
         bool? manual = null;
+        bool? emptyManual = null;
         IEnumerator Work()
         {
             steps.Add("a");
-            yield return null;
-            steps.Add("b");
             yield return new WaitForSeconds(1);
-            steps.Add("c");
+            steps.Add("b");
+        }
+        IEnumerator Empty()
+        {
+            yield break;
         }
         TaskService.Task task = TaskService.Instance.CreateTask(Work, m => manual = m);
+        TaskService.Instance.CreateTask(Empty, m => emptyManual = m);
         Assert.True(task.Running);
         Assert.Empty(steps);
         Engine.Wait(0.5f);
-        Assert.Equal(new[] { "a", "b" }, steps);
+        Assert.Equal(new[] { "a" }, steps);
+        Assert.False(emptyManual);
         Engine.Wait(0.7f);
-        Assert.Equal(new[] { "a", "b", "c" }, steps);
+        Assert.Equal(new[] { "a", "b" }, steps);
         Assert.False(manual);
         Assert.False(task.Running);
 
