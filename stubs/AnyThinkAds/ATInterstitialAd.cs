@@ -1,5 +1,5 @@
 // Stand-in for the AnyThink ad SDK's AnyThinkAds.Api.ATInterstitialAd: a load reports loaded (or
-// why it failed) to the listener; a show of a loaded ad reports shown, then closed, and uses the ad up.
+// why it failed) to the listener; a show reports shown, then closed, and uses the ad up.
 using System.Collections.Generic;
 
 namespace AnyThinkAds.Api
@@ -34,13 +34,10 @@ namespace AnyThinkAds.Api
             return loaded.Contains(placementId);
         }
 
+        // The game shows only an ad that is ready.
         public void showInterstitialAd(string placementId)
         {
-            if (!loaded.Remove(placementId))
-            {
-                listener?.onInterstitialAdFailedToShow(placementId);
-                return;
-            }
+            loaded.Remove(placementId);
             ATSDKAPI.Log("interstitial show " + placementId);
             ATCallbackInfo info = new ATCallbackInfo();
             listener?.onInterstitialAdShow(placementId, info);

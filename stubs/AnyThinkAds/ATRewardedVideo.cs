@@ -1,5 +1,5 @@
 // Stand-in for the AnyThink ad SDK's AnyThinkAds.Api.ATRewardedVideo: a load reports loaded (or
-// why it failed) to the listener; a show of a loaded ad plays it to the end and reports start, end,
+// why it failed) to the listener; a show plays the ad to the end and reports start, end,
 // reward and closed, in that order, and uses the ad up.
 using System.Collections.Generic;
 
@@ -20,8 +20,7 @@ namespace AnyThinkAds.Api
         public void loadVideoAd(string placementId, Dictionary<string, string> extra)
         {
             string error = ATSDKAPI.LoadError(placementId);
-            string user = extra != null && extra.ContainsKey("UserId") ? " for user " + extra["UserId"] : "";
-            ATSDKAPI.Log("rewarded load " + placementId + user + (error == null ? " loaded" : " failed: " + error));
+            ATSDKAPI.Log("rewarded load " + placementId + (error == null ? " loaded" : " failed: " + error));
             if (error != null)
             {
                 listener?.onRewardedVideoAdLoadFail(placementId, "-1", error);
@@ -36,13 +35,10 @@ namespace AnyThinkAds.Api
             return loaded.Contains(placementId);
         }
 
+        // The game shows only an ad that is ready.
         public void showAd(string placementId)
         {
-            if (!loaded.Remove(placementId))
-            {
-                listener?.onRewardedVideoAdPlayFail(placementId, "-1", "no ad loaded");
-                return;
-            }
+            loaded.Remove(placementId);
             ATSDKAPI.Log("rewarded show " + placementId);
             ATCallbackInfo info = new ATCallbackInfo();
             listener?.onRewardedVideoAdPlayStart(placementId, info);

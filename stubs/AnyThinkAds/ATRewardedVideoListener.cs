@@ -1,5 +1,5 @@
 // Stand-in for the AnyThink ad SDK's AnyThinkAds.Api.ATRewardedVideoListener: the events of a
-// rewarded video, as AdsControl implements them.
+// rewarded video that this network reports (AdsControl implements more).
 namespace AnyThinkAds.Api
 {
     public interface ATRewardedVideoListener
@@ -8,9 +8,7 @@ namespace AnyThinkAds.Api
         void onRewardedVideoAdLoadFail(string placementId, string code, string message);
         void onRewardedVideoAdPlayStart(string placementId, ATCallbackInfo callbackInfo);
         void onRewardedVideoAdPlayEnd(string placementId, ATCallbackInfo callbackInfo);
-        void onRewardedVideoAdPlayFail(string placementId, string code, string message);
-        void onRewardedVideoAdPlayClosed(string placementId, bool isReward, ATCallbackInfo callbackInfo);
-        void onRewardedVideoAdPlayClicked(string placementId, ATCallbackInfo callbackInfo);
         void onReward(string placementId, ATCallbackInfo callbackInfo);
+        void onRewardedVideoAdPlayClosed(string placementId, bool isReward, ATCallbackInfo callbackInfo);
     }
 }

@@ -13,7 +13,6 @@ namespace AnyThinkAds.Api
 
         private static bool logDebug;
         private static bool initialized;
-        private static int gdprLevel = UNKNOWN;
 
         public static void setLogDebug(bool on)
         {
@@ -31,17 +30,16 @@ namespace AnyThinkAds.Api
             listener.didGetUserLocation(kATUserLocationOutOfEU);
         }
 
+        // Nobody is asked for consent here (the user is outside the EU), so nobody has answered.
         public static int getGDPRLevel()
         {
-            return gdprLevel;
+            return UNKNOWN;
         }
 
-        /// <summary>
-        /// There is no screen to show the consent dialog on, so nobody answers and the level stays.
-        /// </summary>
+        // There is no screen to show the consent dialog on.
         public static void showGDPRAuth()
         {
-            Log("showGDPRAuth: no screen for the consent dialog, level stays " + gdprLevel);
+            Log("showGDPRAuth: no screen for the consent dialog");
         }
 
         /// <summary>

@@ -4,11 +4,11 @@ namespace DG.Tweening
     public static class DOTween
     {
         /// <summary>
-        /// Stops every tween with this id without completing it; returns how many were stopped.
+        /// Stops every tween with this id without completing it.
         /// </summary>
-        public static int Kill(object id)
+        public static void Kill(object id)
         {
-            return Tweener.Kill(id);
+            Tweener.Kill(id);
         }
     }
 }

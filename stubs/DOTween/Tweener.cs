@@ -43,9 +43,9 @@ namespace DG.Tweening
         /// <summary>
         /// Stops the tweens with this id where they are, without completing them.
         /// </summary>
-        internal static int Kill(object id)
+        internal static void Kill(object id)
         {
-            return running.RemoveAll(t => t.id != null && t.id.Equals(id));
+            running.RemoveAll(t => id.Equals(t.id));
         }
 
         private static void Tick()
@@ -68,10 +68,7 @@ namespace DG.Tweening
                 if (done)
                 {
                     running.Remove(tween);
-                    if (tween.onComplete != null)
-                    {
-                        tween.onComplete();
-                    }
+                    tween.onComplete?.Invoke();
                 }
             }
         }

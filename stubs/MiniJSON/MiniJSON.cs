@@ -13,10 +13,6 @@ public class MiniJSON
     /// </summary>
     public static object jsonDecode(string json)
     {
-        if (json == null)
-        {
-            return null;
-        }
         try
         {
             using (JsonDocument document = JsonDocument.Parse(json))
@@ -31,8 +27,8 @@ public class MiniJSON
     }
 
     /// <summary>
-    /// Writes a value as JSON text: IDictionary as an object, IList as an array, numbers in the
-    /// invariant culture; any other object as the string of its ToString().
+    /// Writes a value as JSON text: IDictionary as an object, IList as an array, string, bool, null,
+    /// and numbers (float, double, int, long) in the invariant culture.
     /// </summary>
     public static string jsonEncode(object json)
     {
@@ -121,13 +117,9 @@ public class MiniJSON
         {
             writer.WriteNumberValue((double)value);
         }
-        else if (value is int || value is long)
-        {
-            writer.WriteNumberValue(System.Convert.ToInt64(value));
-        }
         else
         {
-            writer.WriteStringValue(value.ToString());
+            writer.WriteNumberValue(System.Convert.ToInt64(value));
         }
     }
 }

@@ -12,13 +12,12 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
-        static readonly string[] Sounds = { ".wav", ".ogg", ".mp3" };
 
-        // A path without extension: .json or .txt give a TextAsset, .wav, .ogg or .mp3 an AudioClip,
-        // .png a Sprite; missing, null.
+        // A path without extension: .json gives a TextAsset, .wav an AudioClip, .png a Sprite;
+        // missing, null. Each asset is loaded once.
         public static Object Load(string path)
         {
-            if (loaded.TryGetValue(path, out Object asset) && asset != null)
+            if (loaded.TryGetValue(path, out Object asset))
             {
                 return asset;
             }
@@ -29,11 +28,7 @@ namespace UnityEngine
             {
                 asset = new TextAsset(name, File.ReadAllText(file + ".json"));
             }
-            else if (File.Exists(file + ".txt"))
-            {
-                asset = new TextAsset(name, File.ReadAllText(file + ".txt"));
-            }
-            else if (Array.Exists(Sounds, ext => File.Exists(file + ext)))
+            else if (File.Exists(file + ".wav"))
             {
                 asset = new AudioClip { name = name };
             }
@@ -42,7 +37,6 @@ namespace UnityEngine
                 Texture2D texture = Texture2D.Decode(File.ReadAllBytes(file + ".png"));
                 if (texture != null)
                 {
-                    texture.name = name;
                     asset = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                     asset.name = name;
                 }
@@ -80,12 +74,11 @@ namespace UnityEngine
     public class Sprite : Object
     {
         internal Texture2D texture;
-        internal Rect rect;
-        internal Vector2 pivot;
 
+        // Only the texture is kept: the game always passes the whole of it, pivot in the middle.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = "" };
+            return new Sprite { texture = texture };
         }
     }
 
@@ -94,23 +87,17 @@ namespace UnityEngine
         RGB24
     }
 
-    // Pixels are kept bottom row first, as in Unity; files are written top row first.
+    // Pixels are kept bottom row first, as in Unity; files are written top row first, in RGB
+    // (the game saves only RGB24 textures).
     public class Texture2D : Object
     {
-        Color32[] pixels;
-        readonly bool alpha;
+        readonly Color32[] pixels;
 
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, false)
-        {
-        }
-
-        Texture2D(int width, int height, bool alpha)
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;
             this.height = height;
-            this.alpha = alpha;
             pixels = new Color32[width * height];
-            name = "";
         }
 
         public int width { get; }
@@ -129,10 +116,6 @@ namespace UnityEngine
 
         public void SetPixels(Color[] colors)
         {
-            if (colors.Length != pixels.Length)
-            {
-                throw new ArgumentException("SetPixels: " + colors.Length + " colours for " + pixels.Length + " pixels");
-            }
             for (int i = 0; i < colors.Length; i++)
             {
                 pixels[i] = colors[i];
@@ -163,7 +146,7 @@ namespace UnityEngine
         {
             using (MemoryStream stream = new MemoryStream())
             {
-                new ImageWriter().WritePng(Bytes(), width, height, Components(), stream);
+                new ImageWriter().WritePng(Bytes(), width, height, StbImageWriteSharp.ColorComponents.RedGreenBlue, stream);
                 return stream.ToArray();
             }
         }
@@ -172,7 +155,7 @@ namespace UnityEngine
         {
             using (MemoryStream stream = new MemoryStream())
             {
-                new ImageWriter().WriteJpg(Bytes(), width, height, Components(), stream, 75);
+                new ImageWriter().WriteJpg(Bytes(), width, height, StbImageWriteSharp.ColorComponents.RedGreenBlue, stream, 75);
                 return stream.ToArray();
             }
         }
@@ -189,7 +172,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            Texture2D texture = new Texture2D(image.Width, image.Height, true);
+            Texture2D texture = new Texture2D(image.Width, image.Height, TextureFormat.RGB24, false);
             for (int y = 0; y < image.Height; y++)
             {
                 for (int x = 0; x < image.Width; x++)
@@ -201,16 +184,10 @@ namespace UnityEngine
             return texture;
         }
 
-        StbImageWriteSharp.ColorComponents Components()
-        {
-            return alpha ? StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha : StbImageWriteSharp.ColorComponents.RedGreenBlue;
-        }
-
-        // The pixels top row first, with or without alpha.
+        // The pixels top row first.
         byte[] Bytes()
         {
-            int size = alpha ? 4 : 3;
-            byte[] data = new byte[width * height * size];
+            byte[] data = new byte[width * height * 3];
             int at = 0;
             for (int y = height - 1; y >= 0; y--)
             {
@@ -220,10 +197,6 @@ namespace UnityEngine
                     data[at++] = p.r;
                     data[at++] = p.g;
                     data[at++] = p.b;
-                    if (alpha)
-                    {
-                        data[at++] = p.a;
-                    }
                 }
             }
             return data;
@@ -244,7 +217,7 @@ namespace UnityEngine
 
         public float volume { get; set; } = 1;
 
-        public bool playOnAwake { get; set; } = true;
+        public bool playOnAwake { get; set; }
 
         public void Play()
         {

@@ -12,11 +12,11 @@ namespace UnityEngine
         public const float Step = 0.05f;
 
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static string sceneToLoad;
         static readonly List<Invocation> invokes = new List<Invocation>();
-        static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<Type, MethodInfo[]> hooks = new Dictionary<Type, MethodInfo[]>();
 
+        // A scene asked for by Application.LoadLevel, loaded at the end of the frame.
+        internal static string sceneToLoad;
         // Frames run so far; the clock is derived from it so it never drifts.
         internal static long frame;
         // True from the start of a frame until its end-of-frame waits run.
@@ -26,6 +26,7 @@ namespace UnityEngine
         // Every MonoBehaviour on a GameObject, in creation order.
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<Object> toDestroy = new List<Object>();
 
         public static List<GameObject> Roots { get; } = new List<GameObject>();
 
@@ -42,26 +43,15 @@ namespace UnityEngine
             scenes[name] = build;
         }
 
-        // Destroys the current scene, builds the new one with Awake held back, then wakes the
-        // active objects in creation order, depth first.
+        // Destroys the current scene (what it left in the frame's lists dies with it), builds the
+        // new one with Awake held back, then wakes the active objects in creation order, depth first.
         public static void LoadScene(string name)
         {
             sceneToLoad = null;
-            if (!scenes.ContainsKey(name))
-            {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded: no builder is registered for it");
-                return;
-            }
             foreach (GameObject root in Roots.ToArray())
             {
                 DestroyNow(root);
             }
-            Roots.Clear();
-            behaviours.Clear();
-            invokes.RemoveAll(i => i.target.destroyed);
-            toDestroy.Clear();
-            coroutines.RemoveAll(c => c.Dead);
-
             holdAwake++;
             try
             {
@@ -89,16 +79,16 @@ namespace UnityEngine
                 if (b.awoken && !b.started && Live(b))
                 {
                     b.started = true;
-                    Call(b, 1);
+                    Call(b, Hooks(b.GetType())[1]);
                 }
             }
             int count = behaviours.Count;
-            for (int i = 0; i < count && i < behaviours.Count; i++)
+            for (int i = 0; i < count; i++)
             {
                 MonoBehaviour b = behaviours[i];
                 if (b.started && Live(b))
                 {
-                    Call(b, 2);
+                    Call(b, Hooks(b.GetType())[2]);
                 }
             }
 
@@ -111,7 +101,7 @@ namespace UnityEngine
                 else if (inv.due <= Now + 1e-6)
                 {
                     invokes.Remove(inv);
-                    CallByName(inv.target, inv.method);
+                    Call(inv.target, Find(inv.target.GetType(), inv.method));
                 }
             }
 
@@ -170,7 +160,7 @@ namespace UnityEngine
         // a listener is logged, as Unity's event system does.
         public static bool Click(UnityEngine.UI.Button button)
         {
-            if (button == null || !button.gameObject.activeInHierarchy || !button.interactable)
+            if (!button.gameObject.activeInHierarchy || !button.interactable)
             {
                 return false;
             }
@@ -185,47 +175,24 @@ namespace UnityEngine
             return true;
         }
 
-        internal static void RequestScene(string name)
-        {
-            sceneToLoad = name;
-        }
-
         internal static void Invoke(MonoBehaviour target, string method, float delay)
         {
             invokes.Add(new Invocation { target = target, method = method, due = Now + delay });
         }
 
-        internal static void DestroyLater(Object o)
-        {
-            if (!toDestroy.Contains(o))
-            {
-                toDestroy.Add(o);
-            }
-        }
-
         internal static void DestroyNow(Object o)
         {
-            if (o.destroyed)
-            {
-                return;
-            }
             if (o is GameObject go)
             {
                 go.transform.Detach();
                 Kill(go);
+                return;
             }
-            else if (o is Component c)
+            if (o is Component c)
             {
-                if ((object)c.gameObject != null)
-                {
-                    c.gameObject.components.Remove(c);
-                }
-                Kill(c);
+                c.gameObject.components.Remove(c);
             }
-            else
-            {
-                o.destroyed = true;
-            }
+            o.destroyed = true;
         }
 
         static void Kill(GameObject go)
@@ -233,20 +200,11 @@ namespace UnityEngine
             go.destroyed = true;
             foreach (Component c in go.components)
             {
-                Kill(c);
+                c.destroyed = true;
             }
             foreach (Transform child in go.transform.children)
             {
                 Kill(child.gameObject);
-            }
-        }
-
-        static void Kill(Component c)
-        {
-            c.destroyed = true;
-            if (c is MonoBehaviour b)
-            {
-                b.StopOwnCoroutines();
             }
         }
 
@@ -262,7 +220,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour b && !b.awoken && !b.destroyed && go.activeInHierarchy)
                 {
                     b.awoken = true;
-                    Call(b, 0);
+                    Call(b, Hooks(b.GetType())[0]);
                 }
             }
             for (int i = 0; i < go.transform.children.Count; i++)
@@ -292,11 +250,10 @@ namespace UnityEngine
             return !b.destroyed && b.gameObject.activeInHierarchy;
         }
 
-        // Calls Awake (0), Start (1) or Update (2) if the behaviour's class has it; an exception is
-        // logged and the frame goes on, as in Unity.
-        static void Call(MonoBehaviour b, int hook)
+        // Calls a method of the behaviour if it has it; an exception is logged and the frame goes
+        // on, as in Unity.
+        static void Call(MonoBehaviour b, MethodInfo m)
         {
-            MethodInfo m = Hooks(b.GetType())[hook];
             if (m == null)
             {
                 return;
@@ -311,6 +268,7 @@ namespace UnityEngine
             }
         }
 
+        // The behaviour class's Awake, Start and Update, each null when it has none.
         static MethodInfo[] Hooks(Type type)
         {
             if (!hooks.TryGetValue(type, out MethodInfo[] found))
@@ -321,9 +279,9 @@ namespace UnityEngine
             return found;
         }
 
-        internal static MethodInfo Find(Type type, string name)
+        static MethodInfo Find(Type type, string name)
         {
-            for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 MethodInfo m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 if (m != null)
@@ -332,24 +290,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        static void CallByName(MonoBehaviour target, string method)
-        {
-            MethodInfo m = Find(target.GetType(), method);
-            if (m == null)
-            {
-                Debug.LogError("Trying to Invoke method: " + target.GetType().Name + "." + method + " couldn't be called.");
-                return;
-            }
-            try
-            {
-                m.Invoke(target, null);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException);
-            }
         }
 
         class Invocation

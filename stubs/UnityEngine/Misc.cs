@@ -73,7 +73,7 @@ namespace UnityEngine
         // The scene is loaded at the end of the frame.
         public static void LoadLevel(string name)
         {
-            Engine.RequestScene(name);
+            Engine.sceneToLoad = name;
         }
 
         // GAME_DATA_DIR, or a folder under the user's local data.

@@ -7,7 +7,6 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using UnityEngine.Networking;
@@ -18,7 +17,6 @@ namespace UnityEngine.Networking
     {
         public enum Result
         {
-            InProgress,
             Success,
             ConnectionError,
             ProtocolError
@@ -40,7 +38,7 @@ namespace UnityEngine.Networking
         // Seconds; 0 waits as long as it takes.
         public int timeout { get; set; }
 
-        public Result result { get; private set; } = Result.InProgress;
+        public Result result { get; private set; }
 
         public string error { get; private set; }
 
@@ -104,17 +102,9 @@ namespace UnityEngine.Networking
                 {
                     Fail("Request timeout");
                 }
-                catch (HttpRequestException e) when (e.InnerException is SocketException s && s.SocketErrorCode == SocketError.HostNotFound)
-                {
-                    Fail("Cannot resolve destination host");
-                }
                 catch (HttpRequestException)
                 {
                     Fail("Cannot connect to destination host");
-                }
-                catch (Exception e) when (e is InvalidOperationException || e is NotSupportedException || e is UriFormatException)
-                {
-                    Fail("Malformed URL: " + url);
                 }
             }
             return new UnityWebRequestAsyncOperation();
@@ -139,19 +129,15 @@ namespace UnityEngine.Networking
 
     // The request has finished by the time this is handed out; a coroutine yielding it resumes
     // on the next frame.
-    public class UnityWebRequestAsyncOperation : IPending
+    public class UnityWebRequestAsyncOperation
     {
-        bool IPending.Done
-        {
-            get { return true; }
-        }
     }
 }
 
 namespace UnityEngine
 {
     // A GET started when made, finished by the time the constructor returns.
-    public class WWW : IPending
+    public class WWW
     {
         readonly UnityWebRequest request;
 
@@ -171,11 +157,6 @@ namespace UnityEngine
         public Texture2D texture
         {
             get { return Texture2D.Decode(request.downloadHandler.data); }
-        }
-
-        bool IPending.Done
-        {
-            get { return true; }
         }
     }
 

@@ -11,13 +11,8 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        string objectName;
 
-        public virtual string name
-        {
-            get { return objectName; }
-            set { objectName = value; }
-        }
+        public virtual string name { get; set; }
 
         // A copy of a GameObject with its children and components, of a component's whole object
         // (giving back the copy's component), or of an asset such as a Sprite.
@@ -35,25 +30,16 @@ namespace UnityEngine
             if ((object)from == null)
             {
                 Object asset = (Object)original.MemberwiseClone();
-                asset.destroyed = false;
                 asset.name = original.name + "(Clone)";
                 return (T)asset;
             }
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            GameObject copy;
             Engine.holdAwake++;
-            try
-            {
-                copy = Cloner.CopyTree(from, null, map);
-                Cloner.CopyFields(map);
-            }
-            finally
-            {
-                Engine.holdAwake--;
-            }
+            GameObject copy = Cloner.CopyTree(from, null, map);
+            Cloner.CopyFields(map);
+            Engine.holdAwake--;
             copy.name = from.name + "(Clone)";
             copy.transform.localPosition = from.transform.position;
-            Engine.Roots.Add(copy);
             Engine.Wake(copy);
             return (T)map[original];
         }
@@ -63,16 +49,13 @@ namespace UnityEngine
         {
             if ((object)obj != null)
             {
-                Engine.DestroyLater(obj);
+                Engine.toDestroy.Add(obj);
             }
         }
 
         public static void DestroyImmediate(Object obj)
         {
-            if ((object)obj != null)
-            {
-                Engine.DestroyNow(obj);
-            }
+            Engine.DestroyNow(obj);
         }
 
         // As in Unity, a destroyed object compares equal to null.
@@ -106,7 +89,6 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool self = true;
 
         // A new object is a root of the current scene.
         public GameObject(string name) : this(name, true)
@@ -132,35 +114,32 @@ namespace UnityEngine
             get { return this; }
         }
 
-        public bool activeSelf
-        {
-            get { return self; }
-        }
+        public bool activeSelf { get; internal set; } = true;
 
-        // Unity's old name for the object's own switch.
+        // Unity's old name for activeSelf.
         public bool active
         {
-            get { return self; }
+            get { return activeSelf; }
         }
 
         public bool activeInHierarchy
         {
             get
             {
-                Transform parent = transform.parentTransform;
-                return self && ((object)parent == null || parent.gameObject.activeInHierarchy);
+                Transform parent = transform.parent;
+                return activeSelf && ((object)parent == null || parent.gameObject.activeInHierarchy);
             }
         }
 
         // Showing an object wakes what has not woken yet; hiding it stops its coroutines.
         public void SetActive(bool value)
         {
-            if (self == value)
+            if (activeSelf == value)
             {
                 return;
             }
             bool was = activeInHierarchy;
-            self = value;
+            activeSelf = value;
             ActivityChanged(was);
         }
 
@@ -208,13 +187,12 @@ namespace UnityEngine
             return default(T);
         }
 
-        // An active object by name, or by a path from a root such as "Canvas/Panel".
+        // An active object by name.
         public static GameObject Find(string name)
         {
-            string[] parts = name.TrimStart('/').Split('/');
             foreach (GameObject root in Engine.Roots)
             {
-                GameObject found = parts.Length > 1 ? FindPath(root, parts) : FindName(root, name);
+                GameObject found = Find(root, name);
                 if ((object)found != null)
                 {
                     return found;
@@ -223,9 +201,9 @@ namespace UnityEngine
             return null;
         }
 
-        static GameObject FindName(GameObject go, string name)
+        static GameObject Find(GameObject go, string name)
         {
-            if (!go.self || go.destroyed)
+            if (!go.activeSelf)
             {
                 return null;
             }
@@ -235,27 +213,13 @@ namespace UnityEngine
             }
             foreach (Transform child in go.transform.children)
             {
-                GameObject found = FindName(child.gameObject, name);
+                GameObject found = Find(child.gameObject, name);
                 if ((object)found != null)
                 {
                     return found;
                 }
             }
             return null;
-        }
-
-        static GameObject FindPath(GameObject root, string[] parts)
-        {
-            if (!root.self || root.name != parts[0])
-            {
-                return null;
-            }
-            Transform at = root.transform;
-            for (int i = 1; i < parts.Length && (object)at != null; i++)
-            {
-                at = at.children.Find(t => t.gameObject.self && t.name == parts[i]);
-            }
-            return (object)at == null ? null : at.gameObject;
         }
     }
 
@@ -270,24 +234,13 @@ namespace UnityEngine
 
         public Transform transform
         {
-            get { return (object)owner == null ? null : owner.transform; }
+            get { return owner.transform; }
         }
 
         // A component goes by its object's name.
         public override string name
         {
-            get { return (object)owner == null ? base.name : owner.name; }
-            set
-            {
-                if ((object)owner == null)
-                {
-                    base.name = value;
-                }
-                else
-                {
-                    owner.name = value;
-                }
-            }
+            get { return owner.name; }
         }
 
         public T GetComponent<T>()
@@ -298,13 +251,9 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
 
-        public Transform parent
-        {
-            get { return parentTransform; }
-        }
+        public Transform parent { get; internal set; }
 
         public Vector3 localPosition { get; set; }
 
@@ -315,24 +264,24 @@ namespace UnityEngine
         {
             get
             {
-                if ((object)parentTransform == null)
+                if ((object)parent == null)
                 {
                     return localPosition;
                 }
-                Vector3 at = parentTransform.position;
-                Vector3 scale = parentTransform.LossyScale();
+                Vector3 at = parent.position;
+                Vector3 scale = parent.LossyScale();
                 Vector3 local = localPosition;
                 return new Vector3(at.x + local.x * scale.x, at.y + local.y * scale.y, at.z + local.z * scale.z);
             }
             set
             {
-                if ((object)parentTransform == null)
+                if ((object)parent == null)
                 {
                     localPosition = value;
                     return;
                 }
-                Vector3 at = parentTransform.position;
-                Vector3 scale = parentTransform.LossyScale();
+                Vector3 at = parent.position;
+                Vector3 scale = parent.LossyScale();
                 localPosition = new Vector3(Divide(value.x - at.x, scale.x), Divide(value.y - at.y, scale.y), Divide(value.z - at.z, scale.z));
             }
         }
@@ -362,10 +311,10 @@ namespace UnityEngine
             return at;
         }
 
-        // Moves under a new parent (or to the scene's roots), keeping the place and size on screen.
+        // Moves under a new parent, keeping the place and size on screen.
         public void SetParent(Transform parent)
         {
-            if (ReferenceEquals(parent, parentTransform))
+            if (ReferenceEquals(parent, this.parent))
             {
                 return;
             }
@@ -373,41 +322,26 @@ namespace UnityEngine
             Vector3 world = position;
             Vector3 scale = LossyScale();
             Detach();
-            parentTransform = parent;
-            if ((object)parent == null)
-            {
-                Engine.Roots.Add(gameObject);
-            }
-            else
-            {
-                parent.children.Add(this);
-            }
+            this.parent = parent;
+            parent.children.Add(this);
             position = world;
-            Vector3 parentScale = (object)parent == null ? new Vector3(1, 1, 1) : parent.LossyScale();
-            localScale = new Vector3(Divide(scale.x, parentScale.x), Divide(scale.y, parentScale.y), Divide(scale.z, parentScale.z));
+            Vector3 p = parent.LossyScale();
+            localScale = new Vector3(Divide(scale.x, p.x), Divide(scale.y, p.y), Divide(scale.z, p.z));
             gameObject.ActivityChanged(was);
         }
 
         public void SetAsLastSibling()
         {
-            List<Transform> siblings = (object)parentTransform == null ? null : parentTransform.children;
-            if (siblings != null)
-            {
-                siblings.Remove(this);
-                siblings.Add(this);
-            }
-            else if (Engine.Roots.Remove(gameObject))
-            {
-                Engine.Roots.Add(gameObject);
-            }
+            parent.children.Remove(this);
+            parent.children.Add(this);
         }
 
         internal void Detach()
         {
-            if ((object)parentTransform != null)
+            if ((object)parent != null)
             {
-                parentTransform.children.Remove(this);
-                parentTransform = null;
+                parent.children.Remove(this);
+                parent = null;
             }
             else
             {
@@ -418,18 +352,12 @@ namespace UnityEngine
         internal Vector3 LossyScale()
         {
             Vector3 s = localScale;
-            if ((object)parentTransform == null)
+            if ((object)parent == null)
             {
                 return s;
             }
-            Vector3 p = parentTransform.LossyScale();
+            Vector3 p = parent.LossyScale();
             return new Vector3(s.x * p.x, s.y * p.y, s.z * p.z);
-        }
-
-        internal virtual void CopyTo(Transform to)
-        {
-            to.localPosition = localPosition;
-            to.localScale = localScale;
         }
 
         static float Divide(float a, float b)
@@ -443,7 +371,6 @@ namespace UnityEngine
     {
         public enum Axis
         {
-            Horizontal,
             Vertical
         }
 
@@ -464,16 +391,10 @@ namespace UnityEngine
             }
         }
 
+        // Only the vertical axis is ever set.
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
-            Vector2 s = sizeDelta;
-            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, s.y) : new Vector2(s.x, size);
-        }
-
-        internal override void CopyTo(Transform to)
-        {
-            base.CopyTo(to);
-            ((RectTransform)to).sizeDelta = sizeDelta;
+            sizeDelta = new Vector2(sizeDelta.x, size);
         }
     }
 
@@ -492,7 +413,7 @@ namespace UnityEngine
         // Runs the first step now; the rest as the frames go by.
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if ((object)gameObject != null && !gameObject.activeInHierarchy)
+            if (!gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
@@ -506,10 +427,7 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine)
         {
-            if (routine != null)
-            {
-                routine.Finish();
-            }
+            routine.Finish();
         }
 
         internal void StopOwnCoroutines()
@@ -521,13 +439,15 @@ namespace UnityEngine
         }
     }
 
+    // Waits on null (the next frame), WaitForSeconds, WaitForEndOfFrame, or anything else (a web
+    // request or a WWW, done when handed out) until the next frame.
     public sealed class Coroutine
     {
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        object waitFor;
-        double until;
+        Coroutine waitFor;
         long earliest;
+        double until;
         internal bool atEndOfFrame;
         internal bool done;
 
@@ -548,33 +468,18 @@ namespace UnityEngine
             owner.running.Remove(this);
         }
 
-        // Whether what it waits for has come: a frame, a time on the game clock, a finished
-        // request or coroutine.
+        // Whether its frame and its time on the game clock have come.
         internal bool Ready()
         {
-            if (Engine.frame < earliest)
-            {
-                return false;
-            }
-            if (waitFor is WaitForSeconds)
-            {
-                return Engine.Now >= until - 1e-6;
-            }
-            if (waitFor is Coroutine other)
-            {
-                return other.Dead;
-            }
-            if (waitFor is IPending pending)
-            {
-                return pending.Done;
-            }
-            return true;
+            return Engine.frame >= earliest && Engine.Now >= until - 1e-6 && (waitFor == null || waitFor.Dead);
         }
 
-        // Runs until the next yield that waits; a yielded IEnumerator runs inside this one.
+        // Runs to the next yield; a yielded IEnumerator runs inside this one, a yielded Coroutine
+        // is waited for.
         internal void Advance()
         {
-            while (!done)
+            object value = null;
+            while (stack.Count > 0)
             {
                 IEnumerator top = stack.Peek();
                 bool more;
@@ -588,42 +493,28 @@ namespace UnityEngine
                     Finish();
                     return;
                 }
-                if (done)
-                {
-                    return;
-                }
                 if (!more)
                 {
                     stack.Pop();
-                    if (stack.Count == 0)
-                    {
-                        Finish();
-                        return;
-                    }
                     continue;
                 }
-                object value = top.Current;
-                if (value is IEnumerator nested)
+                value = top.Current;
+                if (!(value is IEnumerator nested))
                 {
-                    stack.Push(nested);
-                    continue;
+                    break;
                 }
-                waitFor = value;
-                atEndOfFrame = value is WaitForEndOfFrame;
-                earliest = atEndOfFrame && Engine.beforeEndOfFrame ? Engine.frame : Engine.frame + 1;
-                if (value is WaitForSeconds wait)
-                {
-                    until = Engine.Now + wait.seconds;
-                }
+                stack.Push(nested);
+            }
+            if (stack.Count == 0)
+            {
+                Finish();
                 return;
             }
+            waitFor = value as Coroutine;
+            atEndOfFrame = value is WaitForEndOfFrame;
+            earliest = atEndOfFrame && Engine.beforeEndOfFrame ? Engine.frame : Engine.frame + 1;
+            until = value is WaitForSeconds wait ? Engine.Now + wait.seconds : 0;
         }
-    }
-
-    // Something a coroutine can wait on until it is done (a web request, a WWW).
-    internal interface IPending
-    {
-        bool Done { get; }
     }
 
     public sealed class WaitForSeconds
@@ -640,22 +531,25 @@ namespace UnityEngine
     {
     }
 
-    // The deep copy behind Instantiate: what Unity serializes is copied, and references into the
-    // copied tree (click listeners included) are pointed at the copy.
+    // The deep copy behind Instantiate: the fields Unity would keep of the kinds the copied
+    // components hold (numbers, strings, objects, events), with references into the copied tree,
+    // click listeners included, pointed at the copy.
     static class Cloner
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         internal static GameObject CopyTree(GameObject from, Transform parent, Dictionary<Object, Object> map)
         {
-            GameObject to = new GameObject(from.name, false);
-            to.self = from.self;
+            GameObject to = new GameObject(from.name, (object)parent == null);
+            to.activeSelf = from.activeSelf;
             map[from] = to;
             map[from.transform] = to.transform;
-            from.transform.CopyTo(to.transform);
+            to.transform.localPosition = from.transform.localPosition;
+            to.transform.localScale = from.transform.localScale;
+            ((RectTransform)to.transform).sizeDelta = ((RectTransform)from.transform).sizeDelta;
             if ((object)parent != null)
             {
-                to.transform.parentTransform = parent;
+                to.transform.parent = parent;
                 parent.children.Add(to.transform);
             }
             foreach (Component c in from.components)
@@ -680,104 +574,39 @@ namespace UnityEngine
             {
                 if (pair.Key is Component && !(pair.Key is Transform))
                 {
-                    CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
-                }
-            }
-        }
-
-        static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map)
-        {
-            for (Type t = type; t != typeof(Component) && t != typeof(object); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(Fields))
-                {
-                    if (Serialized(f))
+                    for (Type t = pair.Key.GetType(); t != typeof(Component); t = t.BaseType)
                     {
-                        f.SetValue(to, Copy(f.GetValue(from), map));
+                        foreach (FieldInfo f in t.GetFields(Fields))
+                        {
+                            if (Serialized(f))
+                            {
+                                f.SetValue(pair.Value, Copy(f.GetValue(pair.Key), map));
+                            }
+                        }
                     }
                 }
             }
         }
 
-        // Public or [SerializeField], not [NonSerialized] or readonly, of a type Unity keeps.
+        // Public or [SerializeField], of a kind Unity keeps (not a delegate, nor typed object).
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
-            {
-                return false;
-            }
-            if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))
-            {
-                return false;
-            }
-            return Keeps(f.FieldType);
-        }
-
-        static bool Keeps(Type t)
-        {
-            if (typeof(Delegate).IsAssignableFrom(t) || t == typeof(object))
-            {
-                return false;
-            }
-            if (t.IsArray)
-            {
-                return t.GetArrayRank() == 1 && Keeps(t.GetElementType());
-            }
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                return Keeps(t.GetGenericArguments()[0]);
-            }
-            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(Events.UnityEventBase).IsAssignableFrom(t))
-            {
-                return true;
-            }
-            if (t.Assembly == typeof(Object).Assembly)
-            {
-                return t.IsValueType;
-            }
-            return t.Assembly != typeof(object).Assembly && t.IsDefined(typeof(SerializableAttribute), false);
+            Type t = f.FieldType;
+            bool kept = t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(Events.UnityEventBase).IsAssignableFrom(t);
+            return kept && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
         }
 
         static object Copy(object value, Dictionary<Object, Object> map)
         {
-            if (value == null)
+            if (value is Object o && map.TryGetValue(o, out Object copy))
             {
-                return null;
-            }
-            if (value is Object o)
-            {
-                return map.TryGetValue(o, out Object copy) ? copy : o;
+                return copy;
             }
             if (value is Events.UnityEventBase e)
             {
                 return e.Copy(map);
             }
-            Type t = value.GetType();
-            if (t.IsValueType || value is string)
-            {
-                return value;
-            }
-            if (value is Array array)
-            {
-                Array items = Array.CreateInstance(t.GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++)
-                {
-                    items.SetValue(Copy(array.GetValue(i), map), i);
-                }
-                return items;
-            }
-            if (value is IList list)
-            {
-                IList items = (IList)Activator.CreateInstance(t);
-                foreach (object item in list)
-                {
-                    items.Add(Copy(item, map));
-                }
-                return items;
-            }
-            object made = Activator.CreateInstance(t, true);
-            CopyFields(value, made, t, map);
-            return made;
+            return value;
         }
     }
 }

@@ -116,138 +116,58 @@ namespace UnityEngine.UI
 
     public class Image : MonoBehaviour
     {
-        [SerializeField]
-        Sprite m_Sprite;
+        [field: SerializeField]
+        public Sprite sprite { get; set; }
 
-        [SerializeField]
-        bool m_RaycastTarget = true;
-
-        public Sprite sprite
-        {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
-        }
-
-        public bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
-        }
+        [field: SerializeField]
+        public bool raycastTarget { get; set; } = true;
     }
 
     // Clicked through Engine.Click, which ignores a hidden or non-interactable button.
     public class Button : MonoBehaviour
     {
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
+        [field: SerializeField]
+        public bool interactable { get; set; } = true;
 
-        [SerializeField]
-        bool m_Interactable = true;
-
-        [SerializeField]
-        ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
-
-        public ButtonClickedEvent onClick
-        {
-            get { return m_OnClick; }
-            set { m_OnClick = value; }
-        }
+        [field: SerializeField]
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 
     public class InputField : MonoBehaviour
     {
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
-        [SerializeField]
-        string m_Text = "";
-
-        [SerializeField]
-        SubmitEvent m_OnEndEdit = new SubmitEvent();
-
-        public string text
-        {
-            get { return m_Text; }
-            set { m_Text = value ?? ""; }
-        }
+        [field: SerializeField]
+        public string text { get; set; } = "";
 
         // Raised with the text when the player ends an edit.
-        public SubmitEvent onEndEdit
-        {
-            get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
-        }
+        [field: SerializeField]
+        public UnityEvent<string> onEndEdit { get; } = new UnityEvent<string>();
     }
 
     // Its own rect is the viewport; content hangs from the top and slides within it.
     public class ScrollRect : MonoBehaviour
     {
-        public class ScrollRectEvent : UnityEvent<Vector2>
-        {
-        }
+        public RectTransform content { get; set; }
 
-        [SerializeField]
-        RectTransform m_Content;
+        public UnityEvent<Vector2> onValueChanged { get; } = new UnityEvent<Vector2>();
 
-        [SerializeField]
-        ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-
-        public RectTransform content
-        {
-            get { return m_Content; }
-            set { m_Content = value; }
-        }
-
-        public ScrollRectEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
-        // (0, 0) is the bottom left of the content, (1, 1) its top right.
+        // (0, 0) puts the bottom left of the content in view, (1, 1) its top right.
         public Vector2 normalizedPosition
         {
-            get
-            {
-                Vector2 hidden = Hidden();
-                Vector2 at = m_Content.anchoredPosition;
-                return new Vector2(hidden.x > 0 ? -at.x / hidden.x : 0, hidden.y > 0 ? 1 - at.y / hidden.y : 0);
-            }
             set
             {
-                Vector2 hidden = Hidden();
-                m_Content.anchoredPosition = new Vector2(-value.x * hidden.x, (1 - value.y) * hidden.y);
-                m_OnValueChanged.Invoke(value);
+                Rect view = ((RectTransform)transform).rect;
+                Rect inner = content.rect;
+                float hiddenX = Math.Max(0, inner.width - view.width);
+                float hiddenY = Math.Max(0, inner.height - view.height);
+                content.anchoredPosition = new Vector2(-value.x * hiddenX, (1 - value.y) * hiddenY);
+                onValueChanged.Invoke(value);
             }
-        }
-
-        // How far the content reaches past the viewport.
-        Vector2 Hidden()
-        {
-            Rect view = ((RectTransform)transform).rect;
-            Rect inner = m_Content.rect;
-            return new Vector2(Math.Max(0, inner.width - view.width), Math.Max(0, inner.height - view.height));
         }
     }
 
     public class CanvasScaler : MonoBehaviour
     {
-        [SerializeField]
-        Vector2 m_ReferenceResolution = new Vector2(800, 600);
-
-        public Vector2 referenceResolution
-        {
-            get { return m_ReferenceResolution; }
-            set { m_ReferenceResolution = value; }
-        }
+        public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
     }
 
     // Nothing is drawn or pointed at here; it is kept so scripts find it.
@@ -270,39 +190,29 @@ namespace UnityEngine.UI
 
         public bool IsActive()
         {
-            return (object)gameObject != null && gameObject.activeInHierarchy;
+            return gameObject.activeInHierarchy;
         }
     }
 
-    // A mesh as vertices and triangles (three indices each).
+    // A mesh as a stream of vertices, three to a triangle.
     public class VertexHelper
     {
         readonly List<UIVertex> vertices = new List<UIVertex>();
-        readonly List<int> indices = new List<int>();
 
         public void Clear()
         {
             vertices.Clear();
-            indices.Clear();
         }
 
-        // Three vertices per triangle, in order.
         public void GetUIVertexStream(List<UIVertex> stream)
         {
             stream.Clear();
-            foreach (int i in indices)
-            {
-                stream.Add(vertices[i]);
-            }
+            stream.AddRange(vertices);
         }
 
         public void AddUIVertexTriangleStream(List<UIVertex> verts)
         {
-            foreach (UIVertex v in verts)
-            {
-                indices.Add(vertices.Count);
-                vertices.Add(v);
-            }
+            vertices.AddRange(verts);
         }
     }
 }
