@@ -25,6 +25,8 @@ public static class Program
                 break;
             }
         }
+        // Unity's player writes PlayerPrefs when it quits; so does the host, on quit or at the end of input.
+        UnityEngine.PlayerPrefs.Save();
         return 0;
     }
 }

@@ -168,7 +168,7 @@ public class BattlePanel : MonoBehaviour {
                 }
                 string body = LanguageControy.GetTxt("1042") + LanguageControy.GetTxt("1025") + diAtt.ToString() + "\n";
                 body += LanguageControy.GetTxt("1071") + LanguageControy.GetTxt("1025") + myAtt.ToString() + "\n";
-                body += LanguageControy.GetTxt("1059") + (loss * 100).ToString() + "%\n";
+                body += LanguageControy.GetTxt("1059") + (loss * 100).ToString("G7") + "%\n";
                 body += "\n\n" + LanguageControy.GetTxt("1044");
                 victoryPanel.transform.Find("Body").GetComponent<Text>().text = body;
                 victoryPanel.transform.Find("Body1").GetComponent<Text>().text = body1;

@@ -130,8 +130,8 @@ public class KingPanel : MonoBehaviour {
             if (MonsterData.nInstace.monsterList.ContainsKey(race)) {
                 dMonster nMD = MonsterData.nInstace.monsterList[race];
                 if (item.equipID == 0) {    //第一次 装备
-                    nMD.zlLayer += C_maze.nInstace.mazeWeapon[weapon].stat[0];
-                    nMD.tfLayer += C_maze.nInstace.mazeWeapon[weapon].stat[1];
+                    nMD.zlLayer += PackData.nInstace.equipList[id].stat;
+                    nMD.tfLayer += PackData.nInstace.equipList[id].stat1;
                   
                 } else {                    //之前已经有装备了
                     // The old weapon's stats are subtracted before the new one is added, so
@@ -139,11 +139,11 @@ public class KingPanel : MonoBehaviour {
                     // amounts.
                     if (item.equipID > 0) {
                         int mWIndex = PackData.nInstace.equipList[item.equipID].weapon;
-                        nMD.zlLayer -= C_maze.nInstace.mazeWeapon[mWIndex].stat[0];
-                        nMD.tfLayer -= C_maze.nInstace.mazeWeapon[mWIndex].stat[1];
+                        nMD.zlLayer -= PackData.nInstace.equipList[item.equipID].stat;
+                        nMD.tfLayer -= PackData.nInstace.equipList[item.equipID].stat1;
                     }
-                    nMD.zlLayer += C_maze.nInstace.mazeWeapon[weapon].stat[0];
-                    nMD.tfLayer += C_maze.nInstace.mazeWeapon[weapon].stat[1];
+                    nMD.zlLayer += PackData.nInstace.equipList[id].stat;
+                    nMD.tfLayer += PackData.nInstace.equipList[id].stat1;
                 }
             }
             // equipID is assigned after the old value is read in the branch above; moving it

@@ -106,7 +106,7 @@ public class MainPanel : MonoBehaviour
     {
         // In the Windows editor the gem reward is granted directly. On devices it is granted only
         // when the ad reports AdvertCode.Reward.
-        TipsPanel.nInstace.ShowTwoPanel("提示", "确定与否?", (itemBtn nBtn) =>
+        TipsPanel.nInstace.ShowTwoPanel(LanguageControy.GetLanguage("提示"), LanguageControy.GetLanguage("确定与否?"), (itemBtn nBtn) =>
         {            
             if (Application.platform == RuntimePlatform.WindowsEditor)
             {
@@ -139,7 +139,7 @@ public class MainPanel : MonoBehaviour
     //快进10轮
     public void NextTime10()
     {
-        TipsPanel.nInstace.ShowTwoPanel("提示", "确定与否?", (itemBtn nBtn) =>
+        TipsPanel.nInstace.ShowTwoPanel(LanguageControy.GetLanguage("提示"), LanguageControy.GetLanguage("确定与否?"), (itemBtn nBtn) =>
         {
             // While not unlocked on a device, the first confirm only plays an ad to unlock.
             // Fast-forwarding needs a second press.
@@ -334,7 +334,7 @@ public class MainPanel : MonoBehaviour
             }
             if (weaStr != "")
             {
-                str = str + "      " + LanguageControy.GetTxt("1031") + ":" + weaStr;
+                str = str + "      " + LanguageControy.GetTxt("1031") + ":" + weaStr + "\n";
             }
         }
 

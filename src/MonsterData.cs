@@ -376,8 +376,7 @@ public class MonsterData : MonoBehaviour
 
     }
     /// <summary>
-    /// Applies one effect. Several per-monster cases read the monster's stored effectValue rather
-    /// than the effectValue argument.
+    /// Applies one effect.
     /// </summary>
     public void SetBuff(float effectValue, int effectType, dMonster nData = null)
     {
@@ -387,20 +386,20 @@ public class MonsterData : MonoBehaviour
             case 1:
                 if (nData != null)
                 {
-                    nData.zlLayer += nData.effectValue;
+                    nData.zlLayer += effectValue;
                     UpdateMonster(nData);
                 }
                 break;
             case 35:
                 if (nData != null)
                 {
-                    nData.att += (int)nData.effectValue;
+                    nData.att += (int)effectValue;
                     UpdateMonster(nData);
                 }
                 break;
             case 2:
                 // Unlike the neighbouring cases this one does not check for a null monster.
-                nData.breedNumber += (int)nData.effectValue;
+                nData.breedNumber += (int)effectValue;
                 UpdateMonster(nData);
                 break;
             case 3:

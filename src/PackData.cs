@@ -284,7 +284,7 @@ public class PackData : MonoBehaviour
                 {
                     packList[nPack.id].number += xhNumber;
 
-                    PanelAnima.nInstace.ShowText1("魔王数已达到上限！");
+                    PanelAnima.nInstace.ShowText1(LanguageControy.GetLanguage("魔王数已达到上限！"));
 
                     return;
                 }

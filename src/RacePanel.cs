@@ -116,6 +116,7 @@ public class RacePanel : MonoBehaviour
         if(SelfData.nInstace.SetCost(-cost))
         {
             MonsterData.nInstace.RecruitMonster(batch);
+            MainPanel.nInstace.InitUI();
             InitUI();
         }
     }

@@ -55,7 +55,8 @@ public static class SaveData
             var jsonData = MiniJSON.jsonEncode(saveKeys);
             // Writes straight to PlayerPrefs rather than through SetSaveData, which would call
             // AddSaveKey again and recurse.
-            SetSaveData(savekeyName, jsonData);
+            PlayerPrefs.SetString(savekeyName, jsonData);
+            PlayerPrefs.Save();
         }
     }
     /// <summary>

@@ -151,7 +151,7 @@ public class ShopPanel : MonoBehaviour
     /// </summary>
     public void ADMonsonry()
     {
-        TipsPanel.nInstace.ShowTwoPanel("提示", "确定与否?",(itemBtn nBtn) =>
+        TipsPanel.nInstace.ShowTwoPanel(LanguageControy.GetLanguage("提示"), LanguageControy.GetLanguage("确定与否?"),(itemBtn nBtn) =>
         {
             //播放广告
            

@@ -133,6 +133,7 @@ public class ArmyTests : Play
         Ok("click Canvas/RaceListPanel/itemParent/0/upBtn");
         Assert.True(Hidden("Canvas/RaceListPanel"));
         Assert.Equal(strength, Text(Row0 + "attT"));
+        Assert.Equal(C_Monster.nInstace.itemMonster[1].name, Text(Row0 + "nameT"));
         Assert.StartsWith(T("1021") + ":", Text(Row0 + "estimateT"));
         Ok("click " + Row0 + "mwBtn");
         Assert.Equal(commander, Text("Canvas/KingListPanel/itemParent/0/nameT"));
@@ -155,6 +156,7 @@ public class ArmyTests : Play
         Assert.Equal(T("1099"), Text("Canvas/RaceListPanel/itemParent/0/upBtn/Text"));
         Ok("click Canvas/RaceListPanel/itemParent/0/upBtn");
         Assert.Equal("", Text(Row0 + "attT"));
+        Assert.False(Hidden(Row0 + "zzBtn/Image"));
         Assert.Equal(0, MazeData.nInstace.GetRanks(0).monsterID);
     }
 
@@ -279,6 +281,12 @@ public class ArmyTests : Play
         Assert.Equal(T("1026") + cap + "/" + cap, Text(King + "Text"));
         Assert.Equal("MAX", Text(King + "adBtn/Text"));
         Assert.True(Off(King + "adBtn"));
+        // A Demon Pact at the cap is given back, with the toast in the player's language.
+        PackData.nInstace.SetNumber(new dPack { id = 7, number = 1 });
+        string pact = Bag + "djScroll/djParent/" + new List<int>(PackData.nInstace.packList.Keys).IndexOf(7) + "/Btn";
+        Ok("click " + King + "CloseBtn", "click " + Main + "bbBtn", "click " + pact);
+        Assert.Equal(T("2003"), Toasted());
+        Ok("click " + Bag + "CloseBtn", "click " + Main + "mwBtn");
 
         // A weapon from the bag goes to one commander and adds to his race.
         PackData.nInstace.SetAddEquip(1);
@@ -289,9 +297,13 @@ public class ArmyTests : Play
         Assert.Equal(C_maze.nInstace.mazeWeapon[1].name, Text("Canvas/EquipPanel/itemParent/0/nameT"));
         Ok("click Canvas/EquipPanel/itemParent/0/upBtn");
         Assert.EndsWith("  +" + (int)(weapon.stat * 100) + "%", Text(King + "itemParent/0/descT"));
-        Assert.Equal(layer + C_maze.nInstace.mazeWeapon[1].stat[0], race.zlLayer, 4);
+        Assert.Equal(layer + weapon.stat, race.zlLayer, 4);
         Ok("click " + King + "itemParent/1/zbBtn");
         Assert.True(Hidden("Canvas/EquipPanel/itemParent/0"));
+        // A swap takes the old weapon's own stats off before the new one's go on.
+        PackData.nInstace.SetAddEquip(1);
+        Ok("click Canvas/EquipPanel/CloseBtn", "click " + King + "itemParent/0/zbBtn", "click Canvas/EquipPanel/itemParent/0/upBtn");
+        Assert.Equal(layer + PackData.nInstace.equipList[2].stat, race.zlLayer, 4);
     }
 
     [Fact]
@@ -501,7 +513,7 @@ public class ArmyTests : Play
             int skeletons = MonsterData.nInstace.monsterList[2].number;
             BattlePanel.nInstace.ShowStarPanel(w);
             Fight();
-            Assert.Contains(T("1059") + (loss * 100) + "%", Text(Battle + "victoryPanel/Body"));
+            Assert.Contains(T("1059") + System.Math.Round(loss * 100, 2) + "%\\n", Text(Battle + "victoryPanel/Body"));
             int lost = (int)System.Math.Ceiling(skeletons * loss);
             Assert.Equal(goblins - (int)System.Math.Ceiling(goblins * loss), MonsterData.nInstace.monsterList[1].number);
             Assert.Equal(skeletons - lost + (int)(lost * skeleton.effectValue), skeleton.number);

@@ -126,6 +126,7 @@ public class SystemPopupTests : SystemPlay
     {
         NewGame();
         Do("click Canvas/MainPanel/AddMonsterBtn", "click Canvas/MainPanel/nextBtn10");
+        Assert.Equal(Row("2001").English + " " + Row("2002").English, Text("Canvas/TipsPanel/twoPanel/Title") + " " + Text("Canvas/TipsPanel/twoPanel/Body"));
         Assert.Single(TipsPanel.nInstace.nTips);
         Do("click Canvas/TipsPanel/twoPanel/NoBtn", "wait 1");
         Assert.Equal("0", Text("Canvas/MainPanel/masonryT"));
@@ -537,6 +538,8 @@ public class SystemSaveTests : SystemPlay
         Yes();
         Assert.Equal(LanguageControy.GetTxt("1072") + LanguageControy.GetTxt("1025") + 0, Text("Canvas/BattlePanel/failPanel/Body2"));
         Assert.Equal(best + power, Text("Canvas/BattlePanel/failPanel/Body3"));
+        // The wipes keep the key registry, so the next start still knows the run's keys.
+        Assert.Equal("string", ((Hashtable)MiniJSON.jsonDecode(PlayerPrefs.GetString(SaveData.savekeyName)))["SelfData"]);
     }
 
     [Fact]
@@ -614,10 +617,13 @@ public class SystemTestSceneTests : SystemPlay
     {
         NewGame();
         Do("click Canvas/SoundControl/CleanMusicBtn");
-        Scenes.Start("Test");
+        // The host as a player starts it: the Test scene, its button, the end of input.
+        Console.SetIn(new StringReader("show Test/StartBtn/Text\nclick Test/StartBtn\n"));
+        string log = Log(() => Program.Main(new[] { "Test" }));
+        Assert.Contains("Test/StartBtn/Text: " + LanguageControy.GetTxt("1055"), log);
         Assert.False(PlayerPrefs.HasKey("SelfData") || PlayerPrefs.HasKey("Music"));
-        Assert.Equal(LanguageControy.GetTxt("1055"), Text("Test/StartBtn/Text"));
-        Do("click Test/StartBtn");
+        // The wipe is written when the host ends, as Unity's player writes PlayerPrefs on quit.
+        Assert.DoesNotContain("SelfData", File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "prefs.json")));
         Assert.True(Shown("Canvas/StarPanel"));
         Assert.Equal("", Text("Canvas/MainPanel/nameT"));
         Assert.Equal("0", Text("Canvas/MainPanel/coinT"));

@@ -107,6 +107,9 @@ public class TurnTests : Play
             }
         }
         Assert.True(found > 0);
+        // A weapon from the maze has a line of its own, before the income.
+        Assert.Contains(L("1031") + ":", reports);
+        Assert.DoesNotContain(";" + L("1085"), reports);
     }
 
     [Fact]
@@ -134,6 +137,7 @@ public class TurnTests : Play
     {
         int reward = (int)C_Other.nInstace.GetOther("AD_diamand").number[0];
         Do("click Canvas/StarPanel/btnPanel/tfBtn", "click Canvas/ShopPanel/ADBtn");
+        Assert.Equal(L("2002"), Text("Canvas/TipsPanel/twoPanel/Body"));
         Yes();
         Assert.Equal(reward.ToString(), Text("Canvas/ShopPanel/MasonryT"));
         Do("click Canvas/ShopPanel/CloseBtn");
@@ -247,6 +251,7 @@ public class TurnTests : Play
 
         Do("click " + rows + "0/Button");
         Assert.Equal((StartGold - first.cost).ToString(), Text(Main + "coinT"));
+        Assert.Equal(MonsterData.nInstace.GetAtt().ToString(), Text(Main + "attT"));
         Assert.Equal(C_Monster.nInstace.itemMonster[2].name, Text(rows + "0/nameT"));
         Assert.Equal((first.cost * C_Monster.nInstace.costMonster[2].cost).ToString(), Text(rows + "0/Button/conT"));
         Assert.Equal((second.cost * C_Monster.nInstace.costMonster[2].cost).ToString(), Text(rows + "1/Button/conT"));
@@ -262,6 +267,14 @@ public class TurnTests : Play
         Assert.Equal(first.breed + "/" + (int)C_Other.nInstace.GetOther("initial_number").number[0],
             Text("Canvas/RacePanel/Scroll1/itemParent1/1/numberT"));
         Assert.Equal(2, MonsterData.nInstace.monsterList.Count);
+
+        // A race's timed effect (strength every few turns) grows with its talent layer.
+        monster_item timed = C_Monster.nInstace.itemMonster[5];
+        MonsterData.nInstace.RecruitMonster(timed);
+        Monster(5).tfLayer = 1;
+        long att = Monster(5).att;
+        Turns((int)timed.effect1[0]);
+        Assert.Equal(att + (int)(timed.effect1[1] * 2), Monster(5).att);
     }
 
     [Fact]
