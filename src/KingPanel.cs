@@ -123,27 +123,27 @@ public class KingPanel : MonoBehaviour {
     public void EquipClick(itemBtn nBtn) {
         dSuperio item = (dSuperio)nBtn.nData;
         PanelManager.nInstace.ShowEquip(true, (int nIndex, int id) => {
-            int weapon = PackData.nInstace.equipList[id].weapon;
+            dEquip equip = PackData.nInstace.equipList[id];
             int race =  C_Superior.nInstace.superiorItem[item.id].race;
             // Stats go to the troop stack of the commander's race; with no such stack only the
             // equipID is recorded.
             if (MonsterData.nInstace.monsterList.ContainsKey(race)) {
                 dMonster nMD = MonsterData.nInstace.monsterList[race];
                 if (item.equipID == 0) {    //第一次 装备
-                    nMD.zlLayer += PackData.nInstace.equipList[id].stat;
-                    nMD.tfLayer += PackData.nInstace.equipList[id].stat1;
+                    nMD.zlLayer += equip.stat;
+                    nMD.tfLayer += equip.stat1;
                   
                 } else {                    //之前已经有装备了
                     // The old weapon's stats are subtracted before the new one is added, so
                     // swapping does not stack. Re-equipping the same item adds and removes equal
                     // amounts.
                     if (item.equipID > 0) {
-                        int mWIndex = PackData.nInstace.equipList[item.equipID].weapon;
-                        nMD.zlLayer -= PackData.nInstace.equipList[item.equipID].stat;
-                        nMD.tfLayer -= PackData.nInstace.equipList[item.equipID].stat1;
+                        dEquip old = PackData.nInstace.equipList[item.equipID];
+                        nMD.zlLayer -= old.stat;
+                        nMD.tfLayer -= old.stat1;
                     }
-                    nMD.zlLayer += PackData.nInstace.equipList[id].stat;
-                    nMD.tfLayer += PackData.nInstace.equipList[id].stat1;
+                    nMD.zlLayer += equip.stat;
+                    nMD.tfLayer += equip.stat1;
                 }
             }
             // equipID is assigned after the old value is read in the branch above; moving it
