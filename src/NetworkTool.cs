@@ -34,10 +34,14 @@ public class NetworkTool
         NetworkInterface[] interfaces = NetworkInterface.GetAllNetworkInterfaces();
         foreach (NetworkInterface networkIf in interfaces)
         {
+            if (OperationalStatus.Up != networkIf.OperationalStatus || NetworkInterfaceType.Loopback == networkIf.NetworkInterfaceType)
+            {
+                continue;
+            }
             IPInterfaceProperties properties = networkIf.GetIPProperties();
             foreach (UnicastIPAddressInformation info in properties.UnicastAddresses)
             {
-                if (info.Address.AddressFamily == family)
+                if (info.Address.AddressFamily == family && !info.Address.IsIPv6LinkLocal)
                 {
                     ret = info.Address.ToString();
                     break;
@@ -85,7 +89,7 @@ public class NetworkTool
 
     private static IEnumerator AsyncGet(string url, ToolEvent<string> handler)
     {
-        UnityWebRequest request = UnityWebRequest.Get(url);
+        using UnityWebRequest request = UnityWebRequest.Get(url);
         request.timeout = 30;
         yield return request.SendWebRequest();
 
@@ -119,7 +123,7 @@ public class NetworkTool
 
     private static IEnumerator AsyncPost(string url, string data, ToolEvent<string> handler)
     {
-        UnityWebRequest request = UnityWebRequest.Post(url, data);
+        using UnityWebRequest request = UnityWebRequest.Post(url, data);
         request.timeout = 30;
         yield return request.SendWebRequest();
 
@@ -152,7 +156,7 @@ public class NetworkTool
 
     private static IEnumerator AsyncPost(string url, WWWForm form, ToolEvent<string> handler)
     {
-        UnityWebRequest request = UnityWebRequest.Post(url, form);
+        using UnityWebRequest request = UnityWebRequest.Post(url, form);
         request.timeout = 30;
         yield return request.SendWebRequest();
 

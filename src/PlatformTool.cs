@@ -13,7 +13,7 @@ public class PlatformTool
         get
         {
             return
-#if (UNITY_EDITOR || UNITY_EDITOR_WIN || UNITY_EDITOR_OSX) && !(UNITY_ANDROID || UNITY_IOS || UNITY_STANDALONE)
+#if UNITY_EDITOR || UNITY_EDITOR_WIN || UNITY_EDITOR_OSX
     true
 #else
     false

@@ -30,11 +30,11 @@ public class SecretTool
     {
         byte[] keys = Encoding.UTF8.GetBytes(key);
         byte[] byts = Encoding.UTF8.GetBytes(data);
-        RijndaelManaged aes = new RijndaelManaged();
+        using RijndaelManaged aes = new RijndaelManaged();
         aes.Key = keys;
         aes.Mode = CipherMode.ECB;
         aes.Padding = PaddingMode.PKCS7;
-        ICryptoTransform encrypto = aes.CreateEncryptor();
+        using ICryptoTransform encrypto = aes.CreateEncryptor();
         byte[] des = encrypto.TransformFinalBlock(byts, 0, byts.Length);
         return Convert.ToBase64String(des, 0, des.Length);
     }
@@ -46,11 +46,11 @@ public class SecretTool
     {
         byte[] keys = Encoding.UTF8.GetBytes(key);
         byte[] byts = Convert.FromBase64String(data);
-        RijndaelManaged aes = new RijndaelManaged();
+        using RijndaelManaged aes = new RijndaelManaged();
         aes.Key = keys;
         aes.Mode = CipherMode.ECB;
         aes.Padding = PaddingMode.PKCS7;
-        ICryptoTransform decrypto = aes.CreateDecryptor();
+        using ICryptoTransform decrypto = aes.CreateDecryptor();
         byte[] des = decrypto.TransformFinalBlock(byts, 0, byts.Length);
         return Encoding.UTF8.GetString(des);
     }

@@ -65,6 +65,7 @@ public class StorageTool
     /// </summary>
     public static bool SavePngCopy(string path, Texture2D texture)
     {
+        Texture2D saveTexure = null;
         try
         {
             if (null == texture)
@@ -73,7 +74,7 @@ public class StorageTool
             }
 
             Rect rect = new Rect(0, 0, texture.width, texture.height);
-            Texture2D saveTexure = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
+            saveTexure = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
             saveTexure.SetPixels(texture.GetPixels());
             saveTexure.Apply();
 
@@ -84,14 +85,19 @@ public class StorageTool
             }
 
             System.IO.File.WriteAllBytes(path, bytes);
-
-            UnityEngine.Object.DestroyImmediate(saveTexure);
             return true;
         }
         catch (System.Exception e)
         {
             Debug.LogError(e.Message);
             return false;
+        }
+        finally
+        {
+            if (null != saveTexure)
+            {
+                UnityEngine.Object.DestroyImmediate(saveTexure);
+            }
         }
     }
 
@@ -124,6 +130,7 @@ public class StorageTool
     // 保存为jpg图片，这个方法有副本，推荐使用
     public static bool SaveJpgCopy(string path, Texture2D texture)
     {
+        Texture2D saveTexure = null;
         try
         {
             if (null == texture)
@@ -132,7 +139,7 @@ public class StorageTool
             }
 
             Rect rect = new Rect(0, 0, texture.width, texture.height);
-            Texture2D saveTexure = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
+            saveTexure = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
             saveTexure.SetPixels(texture.GetPixels());
             saveTexure.Apply();
 
@@ -143,14 +150,19 @@ public class StorageTool
             }
 
             System.IO.File.WriteAllBytes(path, bytes);
-
-            UnityEngine.Object.DestroyImmediate(saveTexure);
             return true;
         }
         catch (System.Exception e)
         {
             Debug.LogError(e.Message);
             return false;
+        }
+        finally
+        {
+            if (null != saveTexure)
+            {
+                UnityEngine.Object.DestroyImmediate(saveTexure);
+            }
         }
     }
 }

@@ -293,7 +293,7 @@ namespace ServerSDK
         private IEnumerator AsyncGet(string url)
         {
 
-            UnityWebRequest request = UnityWebRequest.Get(url);
+            using UnityWebRequest request = UnityWebRequest.Get(url);
             // Timeout is in seconds.
             request.timeout = 30;
             yield return request.SendWebRequest();
@@ -328,9 +328,6 @@ namespace ServerSDK
         {
             try
             {
-                // The list is cleared before the channel lookup, so a response without this
-                // channel leaves it empty even though other settings survive.
-                _rcm_list.Clear();
                 String chnl = _chnl_id.ToString();
                 Hashtable dataTable = MiniJSON.jsonDecode(data) as Hashtable;
                 if (!dataTable.ContainsKey(chnl))
@@ -391,6 +388,7 @@ namespace ServerSDK
                     RecomData tmpData;
                     ArrayList rcmArray = dataTable["rcmlist"] as ArrayList;
                     if (rcmArray != null) {
+                        _rcm_list.Clear();
                         foreach (System.Object single in rcmArray) {
                             tmpData = RecomData.Parse(single as global::System.Collections.Hashtable);
                             if (tmpData != null) {

@@ -31,12 +31,12 @@ namespace ServerSDK
 
         IEnumerator LoadImg(string image)
         {
-            WWW www = new WWW(image);
+            using WWW www = new WWW(image);
             yield return www;
             // On failure the current sprite stays as it is.
-            if (null == www.error && www.texture != null)
+            Texture2D texture = null == www.error ? www.texture : null;
+            if (null != texture)
             {
-                Texture2D texture = www.texture;
                 // The sprite uses the whole texture, with its pivot at the centre.
                 Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 transform.GetComponent<Image>().sprite = sp;

@@ -13,7 +13,7 @@ using UnityEngine.Networking;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public enum Result
         {
@@ -110,6 +110,12 @@ namespace UnityEngine.Networking
             return new UnityWebRequestAsyncOperation();
         }
 
+        // Lets go of the downloaded data.
+        public void Dispose()
+        {
+            downloadHandler.data = null;
+        }
+
         void Fail(string message)
         {
             result = Result.ConnectionError;
@@ -137,7 +143,7 @@ namespace UnityEngine.Networking
 namespace UnityEngine
 {
     // A GET started when made, finished by the time the constructor returns.
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly UnityWebRequest request;
 
@@ -157,6 +163,11 @@ namespace UnityEngine
         public Texture2D texture
         {
             get { return Texture2D.Decode(request.downloadHandler.data); }
+        }
+
+        public void Dispose()
+        {
+            request.Dispose();
         }
     }
 

@@ -262,7 +262,8 @@ public class SystemAdsTests : SystemPlay
         Assert.Contains("Ads Config None", log);
         Assert.False(AdsControl.Instance.CanReward());
         Assert.False(AdsControl.Instance.ShowReward(codes.Add));
-        Assert.Equal(AdvertCode.None, codes[2]);
+        Assert.False(AdsControl.Instance.ShowInsert(codes.Add));
+        Assert.Equal(new[] { AdvertCode.None, AdvertCode.None }, codes.Skip(2));
         NewGame();
         Do("click Canvas/MainPanel/AddMonsterBtn");
         Yes();
@@ -426,6 +427,7 @@ public class SystemServerTests : SystemPlay
             Load("http://127.0.0.1:1/info.json", 9);
             Assert.Equal("2.0.0", settings.VerNew);
             Assert.False(settings.CanUpd);
+            Assert.Equal(new[] { "E", "A", "B" }, settings.RcmList.Select(g => g.Name));
         }
     }
 

@@ -208,6 +208,7 @@ public class ToolDeviceTests : Play
     {
         Assert.True(IPAddress.TryParse(NetworkTool.GetIPv4(), out IPAddress v4));
         Assert.Equal(AddressFamily.InterNetwork, v4.AddressFamily);
+        Assert.False(IPAddress.IsLoopback(v4));
         Assert.True(NetworkTool.GetIPv6() == "" || IPAddress.Parse(NetworkTool.GetIPv6()).AddressFamily == AddressFamily.InterNetworkV6);
         string escaped = NetworkTool.UrlEncode("魔王 & co/?=#");
         Assert.DoesNotContain(escaped, c => " &/?=#".Contains(c) || c > 127);
