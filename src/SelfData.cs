@@ -94,7 +94,8 @@ public class SelfData : MonoBehaviour
         clearance = PlayerPrefs.GetInt(saveClearance);
         // The clearance attack and coin records are written only by SetClearanceNumber, which also
         // raises the clearance count. While the count is zero those keys have never been written,
-        // so they are not read.
+        // so they are not read; after a clearance that beat neither record (0 gold, say) a key is
+        // still missing and reads as 0.
         if (clearance == 0 )
         {
            maxClearanceAtt=0;
@@ -102,8 +103,8 @@ public class SelfData : MonoBehaviour
         }
         else
         {
-           maxClearanceAtt= long.Parse(PlayerPrefs.GetString(SaveMaxClearanceAtt));
-            maxClearanceCoin = long.Parse(PlayerPrefs.GetString(SaveClearanceCoin));
+           long.TryParse(PlayerPrefs.GetString(SaveMaxClearanceAtt), out maxClearanceAtt);
+            long.TryParse(PlayerPrefs.GetString(SaveClearanceCoin), out maxClearanceCoin);
         }
         // The progress record must contain every key read below; the loader does no per-key
         // fallback.

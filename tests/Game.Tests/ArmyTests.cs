@@ -559,6 +559,8 @@ public class ArmyTests : Play
             SelfData.nInstace.SetWave();
         }
         ArmyPower(C_PK.nInstace.itemPK[last].strength * 4);
+        // Cleared with no gold: the gold record is not written, and the next start still loads.
+        SelfData.nInstace.SetCost(-(int)Gold);
         long gold = Gold;
         BattlePanel.nInstace.ShowStarPanel(last);
         Fight();
@@ -572,6 +574,7 @@ public class ArmyTests : Play
         NewGame();
         Assert.Equal(C_PK.nInstace.itemPK[last - 1].diamand.ToString(), Text(Main + "masonryT"));
         Assert.Equal(C_PK.nInstace.itemPK[1].strength.ToString(), Text(Main + "nextAttT"));
+        Assert.Equal("0", Text(Main + "attT"));
         Assert.Equal(1, SelfData.nInstace.playNumber);
     }
 
