@@ -9,8 +9,8 @@ public class DataParseTool
 {
     #region 解析 方式1
     /// <summary>
-    /// value is always set to init first, so a null table, a missing key or text that does not
-    /// parse all give init, with one exception below.
+    /// value is always set to init first, so a null table, a missing key, a null value or text
+    /// that does not parse all give init.
     /// </summary>
     public static void Parse(Hashtable table, string key, out bool value, bool init = false)
     {
@@ -23,9 +23,9 @@ public class DataParseTool
         {
             return;
         }
-        // TryParse writes its out value even when it fails, so text that does not parse yields
-        // false, not init.
-        bool.TryParse(table[key].ToString(), out value);
+        // TryParse writes its out value even when it fails, so it parses into its own variable and
+        // text that does not parse keeps init.
+        value = bool.TryParse(table[key]?.ToString(), out bool parsed) ? parsed : init;
     }
 
     public static void Parse(Hashtable table, string key, out int value, int init = 0)
@@ -39,9 +39,8 @@ public class DataParseTool
         {
             return;
         }
-        // As with bool, a failed parse overwrites init with 0; init survives only when the key is
-        // absent. For example, init 5 with the text "abc" gives 0.
-        int.TryParse(table[key].ToString(), out value);
+        // As with bool, a failed parse keeps init. For example, init 5 with the text "abc" gives 5.
+        value = int.TryParse(table[key]?.ToString(), out int parsed) ? parsed : init;
     }
 
     public static void Parse(Hashtable table, string key, out long value, long init = 0L)
@@ -55,7 +54,7 @@ public class DataParseTool
         {
             return;
         }
-        long.TryParse(table[key].ToString(), out value);
+        value = long.TryParse(table[key]?.ToString(), out long parsed) ? parsed : init;
     }
 
     public static void Parse(Hashtable table, string key, out float value, float init = 0.0f)
@@ -69,7 +68,7 @@ public class DataParseTool
         {
             return;
         }
-        float.TryParse(table[key].ToString(), out value);
+        value = float.TryParse(table[key]?.ToString(), out float parsed) ? parsed : init;
     }
 
     public static void Parse(Hashtable table, string key, out double value, double init = 0.0)
@@ -83,7 +82,7 @@ public class DataParseTool
         {
             return;
         }
-        double.TryParse(table[key].ToString(), out value);
+        value = double.TryParse(table[key]?.ToString(), out double parsed) ? parsed : init;
     }
 
     public static void Parse(Hashtable table, string key, out string value, string init = "")
@@ -97,8 +96,8 @@ public class DataParseTool
         {
             return;
         }
-        // The key is present but its value is null, so ToString throws here.
-        value = table[key].ToString();
+        // A key present with a null value keeps init.
+        value = table[key]?.ToString() ?? init;
     }
 
     public static void Parse(Hashtable table, string key, out List<int> list)
@@ -365,8 +364,8 @@ public class DataParseTool
 
     #region 解析 方式2
     /// <summary>
-    /// Leaves value unchanged when the table or key is null or the key is absent, so the caller's
-    /// current value serves as the default.
+    /// Leaves value unchanged when the table or key is null, the key is absent, its value is null
+    /// or its text does not parse, so the caller's current value serves as the default.
     /// </summary>
     public static void Parse(Hashtable table, string key, ref bool value)
     {
@@ -378,9 +377,9 @@ public class DataParseTool
         {
             return;
         }
-        // Once the key exists, a failed parse still overwrites value with false, because TryParse
-        // always assigns its out argument.
-        bool.TryParse(table[key].ToString(), out value);
+        // TryParse always assigns its out argument, so it parses into its own variable and a
+        // failed parse keeps value.
+        value = bool.TryParse(table[key]?.ToString(), out bool parsed) ? parsed : value;
     }
 
     public static void Parse(Hashtable table, string key, ref int value)
@@ -393,9 +392,8 @@ public class DataParseTool
         {
             return;
         }
-        // Same rule: text that does not parse resets value to 0 rather than keeping the prior
-        // value.
-        int.TryParse(table[key].ToString(), out value);
+        // Same rule: text that does not parse keeps the prior value.
+        value = int.TryParse(table[key]?.ToString(), out int parsed) ? parsed : value;
     }
 
     public static void Parse(Hashtable table, string key, ref long value)
@@ -408,7 +406,7 @@ public class DataParseTool
         {
             return;
         }
-        long.TryParse(table[key].ToString(), out value);
+        value = long.TryParse(table[key]?.ToString(), out long parsed) ? parsed : value;
     }
 
     public static void Parse(Hashtable table, string key, ref float value)
@@ -421,7 +419,7 @@ public class DataParseTool
         {
             return;
         }
-        float.TryParse(table[key].ToString(), out value);
+        value = float.TryParse(table[key]?.ToString(), out float parsed) ? parsed : value;
     }
 
     public static void Parse(Hashtable table, string key, ref double value)
@@ -434,7 +432,7 @@ public class DataParseTool
         {
             return;
         }
-        double.TryParse(table[key].ToString(), out value);
+        value = double.TryParse(table[key]?.ToString(), out double parsed) ? parsed : value;
     }
 
     public static void Parse(Hashtable table, string key, ref string value)
@@ -447,8 +445,8 @@ public class DataParseTool
         {
             return;
         }
-        // A null value stored under an existing key throws here.
-        value = table[key].ToString();
+        // A null value stored under an existing key leaves value unchanged.
+        value = table[key]?.ToString() ?? value;
     }
 
     /// <summary>

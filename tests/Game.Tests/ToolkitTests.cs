@@ -61,20 +61,28 @@ public class ToolDataTests : Play
     [Fact]
     public void ParsersFallBackOnMissingOrBadValues()
     {
-        Hashtable table = new Hashtable { { "n", "abc" }, { "list", "not a list" }, { "mixed", new ArrayList { 5, "6", "6.5", "x", 7L } },
+        Hashtable table = new Hashtable { { "n", "abc" }, { "none", null }, { "list", "not a list" }, { "mixed", new ArrayList { 5, "6", "6.5", "x", 7L } },
             { "map", new Hashtable { { "1", "2" }, { "x", "3" }, { "4", "y" } } } };
         DataParseTool.Parse(null, "n", out int none, 5);
         DataParseTool.Parse(table, "gone", out int missing, 5);
         DataParseTool.Parse(table, "n", out int bad, 5);
         DataParseTool.Parse(table, "gone", out string text, "init");
-        Assert.Equal(new[] { 5, 5, 0 }, new[] { none, missing, bad });
-        Assert.Equal("init", text);
+        DataParseTool.Parse(table, "none", out string nullText, "init");
+        DataParseTool.Parse(table, "n", out bool badBool, true);
+        DataParseTool.Parse(table, "n", out float badFloat, 1.5f);
+        Assert.Equal(new[] { 5, 5, 5 }, new[] { none, missing, bad });
+        Assert.Equal(new[] { "init", "init" }, new[] { text, nullText });
+        Assert.True(badBool);
+        Assert.Equal(1.5f, badFloat);
 
         int kept = 9;
         DataParseTool.Parse(table, "gone", ref kept);
         Assert.Equal(9, kept);
         DataParseTool.Parse(table, "n", ref kept);
-        Assert.Equal(0, kept);
+        Assert.Equal(9, kept);
+        string name = "Lord";
+        DataParseTool.Parse(table, "none", ref name);
+        Assert.Equal("Lord", name);
 
         DataParseTool.Parse(table, "list", out List<int> wrongType);
         DataParseTool.Parse(table, "mixed", out List<int> mixed);
