@@ -87,18 +87,16 @@ public static class LanguageControy
     /// </summary>
     public static string GetLanguage(string showTxt)
     {
+        if (needType == LanguageType.未初始化)
+        {
+            InitData();
+        }
         //根据需要显示的文字，返回id对应的语言结果
         if(needType == LanguageType.中文)//为中文的情况下，返回自己
         {
             return showTxt;
         }else if(needType == LanguageType.繁体)
         {
-            // This check is always false inside the Traditional branch, so the table must already
-            // be loaded.
-            if (needType == LanguageType.未初始化)
-            {
-                InitData();
-            }
             for (int i = 0; i < languageList.Count; i++)
             {
                 XQ nxq = languageList[i];
@@ -120,7 +118,7 @@ public static class LanguageControy
             }
             Debug.LogError("没找到对应的其他语言  :" + showTxt);
         }
-        // Uninitialized language and no match both end here with "".
+        // No match ends here with "".
         return "";
     }
     static List<TextControy> txtList = new List<TextControy>();
@@ -136,6 +134,12 @@ public static class LanguageControy
         // matches.
         if (updateType != needType)
         {
+            // The first lookups load the table only while the language is uninitialized, so it
+            // loads here before a language is set.
+            if (needType == LanguageType.未初始化)
+            {
+                InitData();
+            }
             needType = updateType;
             for (int i = 0;i < txtList.Count;i++)
             {

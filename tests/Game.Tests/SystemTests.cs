@@ -222,6 +222,16 @@ public class SystemLanguageTests : SystemPlay
         Assert.True(Shown("Canvas/MainPanel/logo1Img"));
         Assert.Equal(chinese, LanguageControy.GetLanguage(chinese));
         Assert.Equal("1016", LanguageControy.GetID(chinese));
+
+        // Before any lookup has loaded the table: a translation, and a language chosen at the start.
+        XQ row = Row("1016");
+        LanguageControy.needType = LanguageControy.LanguageType.未初始化;
+        Assert.Equal(row.Traditional, LanguageControy.GetLanguage(chinese));
+        LanguageControy.needType = LanguageControy.LanguageType.未初始化;
+        LanguageControy.languageList.Clear();
+        new GameObject("Start").AddComponent<LanguageTest>().needType = LanguageControy.LanguageType.英文;
+        Do("wait 0.05");
+        Assert.Equal(row.English, Text(street));
     }
 
     [Fact]
