@@ -339,5 +339,6 @@ public class SvaeKeyControy
         PlayerPrefs.DeleteKey(platFormKey + nIndex.ToString());
         PlayerPrefs.DeleteKey(addPlayerKey + nIndex.ToString());
         PlayerPrefs.DeleteKey(mergerKey + nIndex.ToString());
+        PlayerPrefs.DeleteKey(historyKey + nIndex.ToString());
     }
 }

@@ -499,10 +499,11 @@ public class SystemSaveTests : SystemPlay
             Assert.Equal("SelfAttribute_2", SvaeKeyControy.GetSelfKey());
             PlayerPrefs.SetString(SvaeKeyControy.GetSelfKey(), "two");
             PlayerPrefs.SetString(SvaeKeyControy.GetTechnologyKey(), "two");
+            PlayerPrefs.SetString(SvaeKeyControy.GetHistoryKey(), "two");
             SvaeKeyControy.SaveIndex = 1;
             PlayerPrefs.SetString(SvaeKeyControy.GetSelfKey(), "one");
             SvaeKeyControy.RemoveSave(2);
-            Assert.False(PlayerPrefs.HasKey("SelfAttribute_2") || PlayerPrefs.HasKey("TechnologyKey_2"));
+            Assert.False(PlayerPrefs.HasKey("SelfAttribute_2") || PlayerPrefs.HasKey("TechnologyKey_2") || PlayerPrefs.HasKey("HistoryKey_2"));
             Assert.Equal("one", PlayerPrefs.GetString("SelfAttribute_1"));
         }
         finally
