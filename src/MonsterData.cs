@@ -244,8 +244,7 @@ public class MonsterData : MonoBehaviour
 
     /// <summary>
     /// Each bonus is added with the fraction truncated, except the maze bonus which rounds up. The
-    /// maze check tests the level number as a key of the maze table while the lookup uses id 3 with
-    /// that level.
+    /// maze bonus is that of maze item 3 at its current level.
     /// </summary>
     public float GetExp(float nExp, int monsterID)
     {
@@ -259,7 +258,7 @@ public class MonsterData : MonoBehaviour
         }
 
         int id = MazeData.nInstace.GetLevel(3);
-        if (C_maze.nInstace.mazeItem.ContainsKey(id))
+        if (C_maze.nInstace.mazeItem[3].ContainsKey(id))
         {
             float value = C_maze.nInstace.mazeItem[3][id].effect;
             nExp += Mathf.CeilToInt(nExp * value);
