@@ -97,7 +97,7 @@ public class ShopData : MonoBehaviour
             // A shop added here stays locked (isUnlock 0) until SetUnlock is called.
             dShop nData = new dShop();
             nData.level = nLevel;
-            nData.clickTime = SelfData.nInstace.nTime;
+            nData.clickTime = SelfData.nInstace.nTime - cdTime;
             nData.id = id;
             shopLevel[id] = nData;
         }
