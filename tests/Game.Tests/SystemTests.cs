@@ -222,6 +222,16 @@ public class SystemLanguageTests : SystemPlay
         Assert.True(Shown("Canvas/MainPanel/logo1Img"));
         Assert.Equal(chinese, LanguageControy.GetLanguage(chinese));
         Assert.Equal("1016", LanguageControy.GetID(chinese));
+
+        // Before any lookup has loaded the table: a translation, and a language chosen at the start.
+        XQ row = Row("1016");
+        LanguageControy.needType = LanguageControy.LanguageType.未初始化;
+        Assert.Equal(row.Traditional, LanguageControy.GetLanguage(chinese));
+        LanguageControy.needType = LanguageControy.LanguageType.未初始化;
+        LanguageControy.languageList.Clear();
+        new GameObject("Start").AddComponent<LanguageTest>().needType = LanguageControy.LanguageType.英文;
+        Do("wait 0.05");
+        Assert.Equal(row.English, Text(street));
     }
 
     [Fact]
@@ -491,10 +501,11 @@ public class SystemSaveTests : SystemPlay
             Assert.Equal("SelfAttribute_2", SvaeKeyControy.GetSelfKey());
             PlayerPrefs.SetString(SvaeKeyControy.GetSelfKey(), "two");
             PlayerPrefs.SetString(SvaeKeyControy.GetTechnologyKey(), "two");
+            PlayerPrefs.SetString(SvaeKeyControy.GetHistoryKey(), "two");
             SvaeKeyControy.SaveIndex = 1;
             PlayerPrefs.SetString(SvaeKeyControy.GetSelfKey(), "one");
             SvaeKeyControy.RemoveSave(2);
-            Assert.False(PlayerPrefs.HasKey("SelfAttribute_2") || PlayerPrefs.HasKey("TechnologyKey_2"));
+            Assert.False(PlayerPrefs.HasKey("SelfAttribute_2") || PlayerPrefs.HasKey("TechnologyKey_2") || PlayerPrefs.HasKey("HistoryKey_2"));
             Assert.Equal("one", PlayerPrefs.GetString("SelfAttribute_1"));
         }
         finally
