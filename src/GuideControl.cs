@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -51,6 +52,14 @@ public class GuideControl : MonoBehaviour
     /// everything lifted before it.
     /// </summary>
     private int obj_layer = 100;
+    /// <summary>
+    /// The click listener the guide put on each lifted button, so that only it is taken off again.
+    /// </summary>
+    private Dictionary<GameObject, UnityAction> guide_calls = new Dictionary<GameObject, UnityAction>();
+    /// <summary>
+    /// Objects whose Canvas the guide added; a Canvas an object had before is kept.
+    /// </summary>
+    private List<GameObject> guide_canvas = new List<GameObject>();
     /// <summary>
     /// 判断引导类型是否已经引导过了
     /// </summary>
@@ -130,23 +139,28 @@ public class GuideControl : MonoBehaviour
         var deleteIndex = 0;
         foreach (var temp in btnArray)
         {
-            // Clears every listener on the button, including ones the scene added itself, not only
-            // the guide's.
-            temp.GetComponent<Button>().onClick.RemoveAllListeners();
+            // Removes only the guide's own listener; the scene's listeners stay, and objects
+            // without a Button have none.
+            if (temp.GetComponent<Button>() != null)
+                temp.GetComponent<Button>().onClick.RemoveListener(guide_calls[temp]);
             guide_item.objs[guide_step].images[deleteIndex].SetActive(false);
             // The raycaster goes before the Canvas because Unity will not remove a Canvas while a
             // GraphicRaycaster still depends on it.
-            Destroy(temp.GetComponent<GraphicRaycaster>());
-            Destroy(temp.GetComponent<Canvas>());//删除其他的Canvas组件
+            if (guide_canvas.Remove(temp))
+            {
+                Destroy(temp.GetComponent<GraphicRaycaster>());
+                Destroy(temp.GetComponent<Canvas>());//删除其他的Canvas组件
+            }
             temp.SetActive(true);
             deleteIndex += 1;
         }
 
-        // After the last step the guide is marked finished and the callback runs, and AnimaImg is
-        // left active.
+        // After the last step the background and AnimaImg are hidden, the guide is marked finished
+        // and the callback runs.
         if (guide_step >= guide_item.objs.Length - 1)
         {
             BgImg.SetActive(false);
+            AnimaImg.gameObject.SetActive(false);
             PlayerPrefs.SetInt(save_key + guide_item.Key, 1);
             PlayerPrefs.Save();
             DoOverCall();
@@ -180,6 +194,7 @@ public class GuideControl : MonoBehaviour
             curCanvas = obj.AddComponent<Canvas>();//不存在Canvas 则添加重写排序
             obj.AddComponent<GraphicRaycaster>();
             curCanvas.overrideSorting = true;//设置为重写排序
+            guide_canvas.Add(obj);
         }
          // Objects that already had a Canvas are also given override sorting values here.
          curCanvas.sortingOrder = obj_layer;
@@ -195,9 +210,10 @@ public class GuideControl : MonoBehaviour
                 itemTransform.SetParent(obj.transform);
                 itemRect.localPosition = new Vector3(0f, 0f, 0f);
             }
-            // The listener is removed in OnBtnClick by RemoveAllListeners, which runs when any
-            // button of this step is clicked.
-            obj.GetComponent<Button>().onClick.AddListener(delegate { OnBtnClick(obj); });
+            // The listener is removed in OnBtnClick, which runs when any button of this step is
+            // clicked.
+            guide_calls[obj] = delegate { OnBtnClick(obj); };
+            obj.GetComponent<Button>().onClick.AddListener(guide_calls[obj]);
         }
     }
     /// <summary>

@@ -48,6 +48,11 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
+        public void RemoveListener(UnityAction call)
+        {
+            calls.RemoveAll(c => c.Equals(call));
+        }
+
         public void Invoke()
         {
             foreach (UnityAction call in calls.ToArray())

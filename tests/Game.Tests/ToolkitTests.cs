@@ -581,6 +581,12 @@ public class ToolUiTests : Play
         Button second = new GameObject("Second").AddComponent<Button>();
         GameObject mark1 = new GameObject("Mark1");
         GameObject mark2 = new GameObject("Mark2");
+        // The first step also lifts a plain label; the first button has a click of its own and the
+        // second its own Canvas, both kept after the guide.
+        GameObject label = new GameObject("Label");
+        int own = 0;
+        first.onClick.AddListener(() => own++);
+        Canvas ownCanvas = second.gameObject.AddComponent<Canvas>();
         guide.Items = new[]
         {
             new GuideControl.GuideItem
@@ -588,7 +594,7 @@ public class ToolUiTests : Play
                 Key = "street",
                 objs = new[]
                 {
-                    new GuideControl.objList { Objs = new[] { first.gameObject }, images = new[] { mark1 } },
+                    new GuideControl.objList { Objs = new[] { first.gameObject, label }, images = new[] { mark1, new GameObject("Mark3") } },
                     new GuideControl.objList { Objs = new[] { second.gameObject }, images = new[] { mark2 } }
                 }
             }
@@ -616,8 +622,14 @@ public class ToolUiTests : Play
         Assert.Equal(0, over);
 
         Engine.Click(second);
+        Engine.Frame();
         Assert.Equal(1, over);
         Assert.False(dark.activeSelf);
+        Assert.False(flash.activeSelf);
+        Assert.Same(ownCanvas, second.GetComponent<Canvas>());
+        Assert.Null(label.GetComponent<Canvas>());
+        Engine.Click(first);
+        Assert.Equal(2, own);
         Assert.True(guide.IsFinish("street"));
         Assert.Equal(1, PlayerPrefs.GetInt("Guide_street"));
 
