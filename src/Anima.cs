@@ -35,8 +35,10 @@ public class Anima : MonoBehaviour
 
     public static void ShowPanelAnima(Transform nPanel, CallFunc callFunc = null)
     {
-        // Only one callback is held. Each hide runs the last one stored here until it is replaced.
+        // Only one callback is held; the next hide runs it once. A hide still running on this panel
+        // is stopped, so it does not close the panel again.
         dicCallFunc = callFunc;
+        DOTween.Kill(nPanel);
         nPanel.localScale = minVextor;
         nPanel.gameObject.SetActive(true);
         nPanel.DOScale(maxVextor, AnimaTime);
@@ -51,8 +53,9 @@ public class Anima : MonoBehaviour
 
             if (dicCallFunc != null)
             {
-
-                dicCallFunc();
+                CallFunc call = dicCallFunc;
+                dicCallFunc = null;
+                call();
             }
         };
     }

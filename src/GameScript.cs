@@ -25,7 +25,7 @@ public static class UIAnima
 
     /// <summary>
     /// Only one pending close callback is kept, so showing a second panel replaces the first
-    /// panel's callback.
+    /// panel's callback; it runs once, on the next hide.
     /// </summary>
     public static CallFunc dicCallFunc;
     /// <summary>
@@ -36,6 +36,8 @@ public static class UIAnima
         // The callback given on show runs when the panel is later hidden, not when the show
         // animation ends.
         dicCallFunc = callFunc;
+        // A hide still running on this panel is stopped, so it does not close the panel again.
+        DOTween.Kill(nPanel);
         nPanel.localScale = minVextor;
         nPanel.gameObject.SetActive(true);
         nPanel.DOScale(maxVextor, AnimaTime);
@@ -50,11 +52,13 @@ public static class UIAnima
         nPanel.DOScale(minVextor, AnimaTime).onComplete = () =>
         {
             nPanel.gameObject.SetActive(false);
-            // The callback is kept after it runs, so hiding a different panel later calls it again
-            // unless a new show replaces it.
+            // The callback is cleared before it runs, so a later hide does not call it again and a
+            // show from inside it keeps its own.
             if(dicCallFunc != null)
             {
-                dicCallFunc();
+                CallFunc call = dicCallFunc;
+                dicCallFunc = null;
+                call();
             }
         };
     }

@@ -4,11 +4,11 @@ namespace DG.Tweening
     public static class DOTween
     {
         /// <summary>
-        /// Stops every tween with this id without completing it.
+        /// Stops every tween with this target or id without completing it.
         /// </summary>
-        public static void Kill(object id)
+        public static void Kill(object targetOrId)
         {
-            Tweener.Kill(id);
+            Tweener.Kill(targetOrId);
         }
     }
 }

@@ -41,11 +41,11 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Stops the tweens with this id where they are, without completing them.
+        /// Stops the tweens with this target or id where they are, without completing them.
         /// </summary>
-        internal static void Kill(object id)
+        internal static void Kill(object targetOrId)
         {
-            running.RemoveAll(t => id.Equals(t.id));
+            running.RemoveAll(t => targetOrId.Equals(t.id) || targetOrId.Equals(t.target));
         }
 
         private static void Tick()

@@ -546,12 +546,29 @@ public class ToolUiTests : Play
         Engine.Wait(0.35f);
         Assert.False(panel.gameObject.activeSelf);
         Assert.Equal(1, closed);
+        // The callback runs once, not again on a later hide; a panel shown again while it shrinks
+        // stays shown.
+        UIAnima.HidPanelAnima(panel);
+        Engine.Wait(0.6f);
+        UIAnima.HidPanelAnima(panel);
+        Engine.Wait(0.25f);
+        UIAnima.ShowPanelAnima(panel);
+        Engine.Wait(0.6f);
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal(1, closed);
         Anima.ShowPanelAnima(panel, () => closed += 10);
         Engine.Wait(0.6f);
         Assert.Equal(1f, panel.localScale.x, 3);
         Anima.HidPanelAnima(panel);
         Engine.Wait(0.6f);
         Assert.False(panel.gameObject.activeSelf);
+        Anima.HidPanelAnima(panel);
+        Engine.Wait(0.6f);
+        Anima.HidPanelAnima(panel);
+        Engine.Wait(0.25f);
+        Anima.ShowPanelAnima(panel);
+        Engine.Wait(0.6f);
+        Assert.True(panel.gameObject.activeSelf);
         Assert.Equal(11, closed);
 
         // A rising note moves up to 200 over two seconds and hides; a repeat starts it over.
