@@ -290,7 +290,7 @@ public class MainPanel : MonoBehaviour
                 }
 
                 //武器掉落
-                 if (UnityEngine.Random.Range(0, 100)+ (int)((SelfData.nInstace.zbBuf)*100) < (C_Other.nInstace.GetOther("weapon_chance").number[0]) * 100)
+                 if (UnityEngine.Random.Range(0, 100) < (C_Other.nInstace.GetOther("weapon_chance").number[0]) * 100 + (int)((SelfData.nInstace.zbBuf)*100))
                 {
                     // Weapon ids are assumed to be 1..Count, so Count + 1 is the exclusive upper
                     // bound.

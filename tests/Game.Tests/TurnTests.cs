@@ -403,6 +403,13 @@ public class TurnTests : Play
             Assert.Equal(att + day / every * (int)dragon.effect1[1], Monster(5).att);
             Assert.Equal(0.1f + day / period * skill.effect[1], SelfData.nInstace.attLayer, 4);
         }
+
+        // The weapon-drop buff adds to the chance: at +100% a maze team finds a weapon every turn.
+        SelfData.nInstace.SetZBBuf(1);
+        Dispatch();
+        int weapons = PackData.nInstace.equipList.Count;
+        Turns(2);
+        Assert.Equal(weapons + 2, PackData.nInstace.equipList.Count);
     }
 
     [Fact]
