@@ -33,6 +33,8 @@ public class TaskService : MonoBehaviour
         private bool _paused;
         private bool _stopped;
         private TaskHandle _handle;
+        // Counts the starts; a run that is no longer the latest ends, as stopped.
+        private int _runs;
 
         public Task(TaskHandle handle, bool auto_start = true)
         {
@@ -63,7 +65,7 @@ public class TaskService : MonoBehaviour
             _paused = false;
             _stopped = false;
             _running = true;
-            Instance.StartCoroutine(CallWrapper());
+            Instance.StartCoroutine(CallWrapper(++_runs));
         }
 
         public void Stop()
@@ -72,11 +74,11 @@ public class TaskService : MonoBehaviour
             _running = false;
         }
 
-        private IEnumerator CallWrapper()
+        private IEnumerator CallWrapper(int run)
         {
             yield return null;
             IEnumerator e = _handle();
-            while (_running)
+            while (_running && run == _runs)
             {
                 if (_paused)
                 {
@@ -96,7 +98,7 @@ public class TaskService : MonoBehaviour
             }
             if (null != Finished)
             {
-                Finished(_stopped);
+                Finished(_stopped || run != _runs);
             }
         }
     }

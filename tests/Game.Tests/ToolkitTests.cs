@@ -429,6 +429,15 @@ public class ToolTimeTests : Play
         Engine.Wait(0.2f);
         Assert.Equal(stopped, count);
         Assert.True(manual);
+        // Stopped and started again within one frame, only the new run goes on.
+        task.Start();
+        Engine.Frame();
+        task.Stop();
+        task.Start();
+        Engine.Wait(0.1f);
+        int once = count;
+        Engine.Frame();
+        Assert.Equal(once + 1, count);
 
         DownTimer timer = new GameObject("Timer").AddComponent<DownTimer>();
         int ends = 0;
