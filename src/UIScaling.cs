@@ -21,8 +21,8 @@ public class UIScaling : MonoBehaviour
         if (nowHeight > 1.0f)
             for (int i = 0; i < tfms.Length; i++)
             {
-                Vector2 scales = tfms[i].GetComponent<RectTransform>().localScale;
-                tfms[i].GetComponent<RectTransform>().localScale = new Vector2(scales.x * nowHeight, scales.y * nowHeight);
+                Vector3 scales = tfms[i].GetComponent<RectTransform>().localScale;
+                tfms[i].GetComponent<RectTransform>().localScale = new Vector3(scales.x * nowHeight, scales.y * nowHeight, scales.z);
             }
     }
 

@@ -505,6 +505,7 @@ public class ToolUiTests : Play
         scaling.gdHeight = 80;
         canvas.SetActive(true);
         Assert.Equal(0.6f, top.localScale.x, 3);
+        Assert.Equal(1f, top.localScale.z);
 
         // Text colours run from black at the bottom to white at the top.
         UguiGradient gradient = new GameObject("Label").AddComponent<UguiGradient>();
