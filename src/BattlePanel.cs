@@ -50,10 +50,9 @@ public class BattlePanel : MonoBehaviour {
         Transform img_enemy = StarBattle.transform.Find("img_enemy");
         img_self.localPosition = new Vector2(-moveX, 0);
         img_enemy.localPosition = new Vector2(moveX, 0);
-        // Only img_self's tween drives the rest of the battle; img_enemy's tween moves in world
-        // space and its completion is ignored.
+        // Only img_self's tween drives the rest of the battle; img_enemy's completion is ignored.
         var tween = img_self.DOLocalMoveX(0, moveSpeed);
-        var tween1 = img_enemy.DOMoveX(0, moveSpeed);
+        var tween1 = img_enemy.DOLocalMoveX(0, moveSpeed);
         tween.onComplete = delegate () {
             animaObj.gameObject.SetActive(true);
             // The result is computed two seconds after the clash animation starts, so it never

@@ -86,16 +86,16 @@ public class KnapsackPanel : MonoBehaviour
     //输入的监听
     public void InputEnd(ItemInput nData)
     {
-        // Clamps the typed amount: a negative value resets to 1, and a value above the stack size
-        // drops to the stack size. int.Parse throws on empty or non-numeric text.
+        // Clamps the typed amount: a negative, empty or non-numeric value resets to 1, and a value
+        // above the stack size drops to the stack size.
         dPack nPack = (dPack)nData.nData;
         InputField input = nData.GetComponent<InputField>();
-        if (int.Parse(input.text) < 0)
+        if (!int.TryParse(input.text, out int nNumber) || nNumber < 0)
         {
             input.text = 1 + "";
             return;
         }
-        else if (int.Parse(input.text) > nPack.number)
+        else if (nNumber > nPack.number)
         {
             input.text = nPack.number + "";
         }

@@ -49,9 +49,9 @@ public class MazePanel : MonoBehaviour
             // with 5 entries reads "2/5".
             itemT.Find("lvT").GetComponent<Text>().text = LanguageControy.GetTxt("1013") + ":" + nlLevel.ToString() + "/" + obj.Value.Count.ToString(); //等级
 
-            // Max is reached when no entry exists for the next level. At level 1 this branch is
-            // never taken, so level 1 always shows the upgrade button.
-            if (nlLevel > 1 && !obj.Value.ContainsKey(nlLevel + 1))
+            // Max is reached when no entry exists for the next level, also at level 1 for a
+            // building with a single level.
+            if (!obj.Value.ContainsKey(nlLevel + 1))
             {
                 //满级
                 itemT.Find("lvT").GetComponent<Text>().text = LanguageControy.GetTxt("1013") + ":MAX";
@@ -105,12 +105,9 @@ public class MazePanel : MonoBehaviour
                     // multiplier range.
                     int nmaxNumber = (int)nList[4][nlLevel].effect;
 
-                    // Estimate: attack / 20 + 10, e.g. attack 200 gives 20, then scaled by a
-                    // random whole multiplier and passed to GetExp. Range(int,int) excludes its
-                    // upper bound, so the roll is 1 to nmaxNumber - 1 while the label shows
-                    // [1~nmaxNumber].
+                    // Estimate: attack / 20 + 10, e.g. attack 200 gives 20, passed to GetExp; the
+                    // label gives the multiplier range after it.
                     float nAtt = (MonsterData.nInstace.GetOneAtt(MonsterData.nInstace.monsterList[nRanks.monsterID]) / 20f) + 10;
-                    nAtt *= UnityEngine.Random.Range(1, nmaxNumber);
                     nAtt = MonsterData.nInstace.GetExp(nAtt, nRanks.monsterID);
                     itemT.Find("estimateT").GetComponent<Text>().text = LanguageControy.GetTxt("1021") + ":" + Mathf.CeilToInt((float)nAtt).ToString() + "*[1~" + nmaxNumber.ToString() + "]";//预计获得经验
 
