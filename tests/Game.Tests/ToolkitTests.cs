@@ -438,6 +438,15 @@ public class ToolTimeTests : Play
         Engine.Wait(0.2f);
         Assert.Equal(stopped, count);
         Assert.True(manual);
+        // Stopped and started again within one frame, only the new run goes on.
+        task.Start();
+        Engine.Frame();
+        task.Stop();
+        task.Start();
+        Engine.Wait(0.1f);
+        int once = count;
+        Engine.Frame();
+        Assert.Equal(once + 1, count);
 
         DownTimer timer = new GameObject("Timer").AddComponent<DownTimer>();
         int ends = 0;
@@ -505,6 +514,7 @@ public class ToolUiTests : Play
         scaling.gdHeight = 80;
         canvas.SetActive(true);
         Assert.Equal(0.6f, top.localScale.x, 3);
+        Assert.Equal(1f, top.localScale.z);
 
         // Text colours run from black at the bottom to white at the top.
         UguiGradient gradient = new GameObject("Label").AddComponent<UguiGradient>();
@@ -555,12 +565,29 @@ public class ToolUiTests : Play
         Engine.Wait(0.35f);
         Assert.False(panel.gameObject.activeSelf);
         Assert.Equal(1, closed);
+        // The callback runs once, not again on a later hide; a panel shown again while it shrinks
+        // stays shown.
+        UIAnima.HidPanelAnima(panel);
+        Engine.Wait(0.6f);
+        UIAnima.HidPanelAnima(panel);
+        Engine.Wait(0.25f);
+        UIAnima.ShowPanelAnima(panel);
+        Engine.Wait(0.6f);
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal(1, closed);
         Anima.ShowPanelAnima(panel, () => closed += 10);
         Engine.Wait(0.6f);
         Assert.Equal(1f, panel.localScale.x, 3);
         Anima.HidPanelAnima(panel);
         Engine.Wait(0.6f);
         Assert.False(panel.gameObject.activeSelf);
+        Anima.HidPanelAnima(panel);
+        Engine.Wait(0.6f);
+        Anima.HidPanelAnima(panel);
+        Engine.Wait(0.25f);
+        Anima.ShowPanelAnima(panel);
+        Engine.Wait(0.6f);
+        Assert.True(panel.gameObject.activeSelf);
         Assert.Equal(11, closed);
 
         // A rising note moves up to 200 over two seconds and hides; a repeat starts it over.
@@ -590,6 +617,12 @@ public class ToolUiTests : Play
         Button second = new GameObject("Second").AddComponent<Button>();
         GameObject mark1 = new GameObject("Mark1");
         GameObject mark2 = new GameObject("Mark2");
+        // The first step also lifts a plain label; the first button has a click of its own and the
+        // second its own Canvas, both kept after the guide.
+        GameObject label = new GameObject("Label");
+        int own = 0;
+        first.onClick.AddListener(() => own++);
+        Canvas ownCanvas = second.gameObject.AddComponent<Canvas>();
         guide.Items = new[]
         {
             new GuideControl.GuideItem
@@ -597,7 +630,7 @@ public class ToolUiTests : Play
                 Key = "street",
                 objs = new[]
                 {
-                    new GuideControl.objList { Objs = new[] { first.gameObject }, images = new[] { mark1 } },
+                    new GuideControl.objList { Objs = new[] { first.gameObject, label }, images = new[] { mark1, new GameObject("Mark3") } },
                     new GuideControl.objList { Objs = new[] { second.gameObject }, images = new[] { mark2 } }
                 }
             }
@@ -625,8 +658,14 @@ public class ToolUiTests : Play
         Assert.Equal(0, over);
 
         Engine.Click(second);
+        Engine.Frame();
         Assert.Equal(1, over);
         Assert.False(dark.activeSelf);
+        Assert.False(flash.activeSelf);
+        Assert.Same(ownCanvas, second.GetComponent<Canvas>());
+        Assert.Null(label.GetComponent<Canvas>());
+        Engine.Click(first);
+        Assert.Equal(2, own);
         Assert.True(guide.IsFinish("street"));
         Assert.Equal(1, PlayerPrefs.GetInt("Guide_street"));
 
