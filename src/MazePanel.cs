@@ -105,9 +105,12 @@ public class MazePanel : MonoBehaviour
                     // multiplier range.
                     int nmaxNumber = (int)nList[4][nlLevel].effect;
 
-                    // Estimate: attack / 20 + 10, e.g. attack 200 gives 20, passed to GetExp; the
-                    // label gives the multiplier range after it.
+                    // Estimate: attack / 20 + 10, e.g. attack 200 gives 20, then scaled by a
+                    // random whole multiplier and passed to GetExp. Range(int,int) excludes its
+                    // upper bound, so the roll is 1 to nmaxNumber - 1 while the label shows
+                    // [1~nmaxNumber].
                     float nAtt = (MonsterData.nInstace.GetOneAtt(MonsterData.nInstace.monsterList[nRanks.monsterID]) / 20f) + 10;
+                    nAtt *= UnityEngine.Random.Range(1, nmaxNumber);
                     nAtt = MonsterData.nInstace.GetExp(nAtt, nRanks.monsterID);
                     itemT.Find("estimateT").GetComponent<Text>().text = LanguageControy.GetTxt("1021") + ":" + Mathf.CeilToInt((float)nAtt).ToString() + "*[1~" + nmaxNumber.ToString() + "]";//预计获得经验
 
