@@ -567,13 +567,17 @@ public class ToolUiTests : Play
         Assert.Equal(1, closed);
         // The callback runs once, not again on a later hide; a panel shown again while it shrinks
         // stays shown.
-        UIAnima.HidPanelAnima(panel);
-        Engine.Wait(0.6f);
-        UIAnima.HidPanelAnima(panel);
-        Engine.Wait(0.25f);
-        UIAnima.ShowPanelAnima(panel);
-        Engine.Wait(0.6f);
-        Assert.True(panel.gameObject.activeSelf);
+        void HideTwiceAndReopen(System.Action<Transform> hide, System.Action<Transform> show)
+        {
+            hide(panel);
+            Engine.Wait(0.6f);
+            hide(panel);
+            Engine.Wait(0.25f);
+            show(panel);
+            Engine.Wait(0.6f);
+            Assert.True(panel.gameObject.activeSelf);
+        }
+        HideTwiceAndReopen(UIAnima.HidPanelAnima, p => UIAnima.ShowPanelAnima(p));
         Assert.Equal(1, closed);
         Anima.ShowPanelAnima(panel, () => closed += 10);
         Engine.Wait(0.6f);
@@ -581,13 +585,7 @@ public class ToolUiTests : Play
         Anima.HidPanelAnima(panel);
         Engine.Wait(0.6f);
         Assert.False(panel.gameObject.activeSelf);
-        Anima.HidPanelAnima(panel);
-        Engine.Wait(0.6f);
-        Anima.HidPanelAnima(panel);
-        Engine.Wait(0.25f);
-        Anima.ShowPanelAnima(panel);
-        Engine.Wait(0.6f);
-        Assert.True(panel.gameObject.activeSelf);
+        HideTwiceAndReopen(Anima.HidPanelAnima, p => Anima.ShowPanelAnima(p));
         Assert.Equal(11, closed);
 
         // A rising note moves up to 200 over two seconds and hides; a repeat starts it over.
