@@ -99,7 +99,7 @@ public class BattlePanel : MonoBehaviour {
                 // Rounding up means any nonzero loss rate costs each stack at least one unit: 5
                 // troops at 0.1 lose 1.
                 int mlossN = Mathf.CeilToInt(item.Value.number * loss);
-                if(item.Value.effectType==20)
+                if(item.Value.effectType==(int)GameConfig.effect_Type.自身战损加成)
                     mlossN -= (int)(mlossN  * item.Value.effectValue);
                 item.Value.number -= mlossN;
                 // restoreMonster records the share of each loss scaled by AD_vs, but it is not

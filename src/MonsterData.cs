@@ -203,7 +203,7 @@ public class MonsterData : MonoBehaviour
     {
         var nData = monsterList[monsterID];
         int att = C_Monster.nInstace.batchMonster[C_Monster.nInstace.itemMonster[monsterID].batch].strength;
-        if (nData.effectType == 9)
+        if (nData.effectType == (int)GameConfig.effect_Type.自身训练场收益)
         {
             att += (int)(att * nData.effectValue);
         }
@@ -252,7 +252,7 @@ public class MonsterData : MonoBehaviour
         {
             nExp += (int)(nExp * monsterList[monsterID].pqdwjy);
         }
-        if (monsterList[monsterID].effectType == 6)
+        if (monsterList[monsterID].effectType == (int)GameConfig.effect_Type.派遣队伍经验加成)
         {
             nExp += (int)(nExp * monsterList[monsterID].effectValue);
         }
@@ -278,45 +278,45 @@ public class MonsterData : MonoBehaviour
     {
         switch (effectType)
         {
-            case 1:
+            case (int)GameConfig.effect_Type.种族战力加成:
                 if (nData != null)
                 {
                     nData.zlLayer += effectValue;
                     UpdateMonster(nData);
                 }
                 break;
-            case 35:
+            case (int)GameConfig.effect_Type.种族战力比例加成:
                 if (nData != null)
                 {
                     SetBuff(effectValue, effectType, nData);
                 }
                 break;
-            case 3:
+            case (int)GameConfig.effect_Type.总战力加成:
                 SetBuff(effectValue, effectType, nData);
                 break;
-            case 4:
+            case (int)GameConfig.effect_Type.商业街建造时间:
                 SetBuff(effectValue, effectType, nData);
                 break;
-            case 5:
+            case (int)GameConfig.effect_Type.金币获取加成:
                 SetBuff(effectValue, effectType, nData);
                 break;
-            case 6:
+            case (int)GameConfig.effect_Type.派遣队伍经验加成:
                 if (nData != null)
                 {
                     nData.pqdwjy += effectValue;
                     UpdateMonster(nData);
                 }
                 break;
-            case 7:
+            case (int)GameConfig.effect_Type.日常道具概率加成:
                 SetBuff(effectValue, effectType, nData);
                 break;
-            case 9:
+            case (int)GameConfig.effect_Type.自身训练场收益:
                 SetBuff(effectValue, effectType, nData);
                 break;
-            case 10:
+            case (int)GameConfig.effect_Type.自身训练场消耗:
                 SetBuff(effectValue, effectType, nData);
                 break;
-            case 11:
+            case (int)GameConfig.effect_Type.种族最大数量加成:
                 if (nData != null)
                 {
                     // Raising the cap by a fraction truncates, e.g. 10 with 0.15 adds 1.
@@ -324,25 +324,25 @@ public class MonsterData : MonoBehaviour
                     UpdateMonster(nData);
                 }
                 break;
-            case 17:
+            case (int)GameConfig.effect_Type.日常道具数量加成:
                 SetBuff(effectValue, effectType, nData);
                 break;
-            case 24:
+            case (int)GameConfig.effect_Type.自身种族繁殖加成:
                 if (nData != null)
                 {
                     nData.zsfyjc += effectValue;
                     UpdateMonster(nData);
                 }
                 break;
-            case 25:
+            case (int)GameConfig.effect_Type.装备掉落概率加成:
                 SelfData.nInstace.SetZBBuf(effectValue);
 
                 break;
-            case 26:
+            case (int)GameConfig.effect_Type.结算砖石加成:
                 SelfData.nInstace.SetMasonryBuf(effectValue);
 
                 break;
-            case 27:
+            case (int)GameConfig.effect_Type.随机商业街:
                 {
                     var shopList = ShopData.nInstace.shopLevel;
                     List<dShop> shopList1 = new List<dShop>();
@@ -361,11 +361,11 @@ public class MonsterData : MonoBehaviour
                     }
                 }
                 break;
-            case 28:
+            case (int)GameConfig.effect_Type.自身装备收益:
                 SelfData.nInstace.SetZbsyBuf(effectValue);
 
                 break;
-            case 36:
+            case (int)GameConfig.effect_Type.训练场花费:
                 SetBuff(effectValue, effectType, nData);
                 break;
             default:
@@ -382,80 +382,80 @@ public class MonsterData : MonoBehaviour
 
         switch (effectType)
         {
-            case 1:
+            case (int)GameConfig.effect_Type.种族战力加成:
                 if (nData != null)
                 {
                     nData.zlLayer += effectValue;
                     UpdateMonster(nData);
                 }
                 break;
-            case 35:
+            case (int)GameConfig.effect_Type.种族战力比例加成:
                 if (nData != null)
                 {
                     nData.att += (int)effectValue;
                     UpdateMonster(nData);
                 }
                 break;
-            case 2:
+            case (int)GameConfig.effect_Type.种族基础繁殖:
                 // Unlike the neighbouring cases this one does not check for a null monster.
                 nData.breedNumber += (int)effectValue;
                 UpdateMonster(nData);
                 break;
-            case 3:
+            case (int)GameConfig.effect_Type.总战力加成:
                 SelfData.nInstace.SetAttLayer(effectValue);
                 break;
-            case 4:
+            case (int)GameConfig.effect_Type.商业街建造时间:
                 SelfData.nInstace.SetBuildBuf((int)effectValue);
                 break;
-            case 5:
+            case (int)GameConfig.effect_Type.金币获取加成:
                 SelfData.nInstace.SetCostBuf(effectValue);
                 break;
-            case 7:
+            case (int)GameConfig.effect_Type.日常道具概率加成:
                 SelfData.nInstace.SetPropBuf(effectValue);
 
                 break;
-            case 8:
+            case (int)GameConfig.effect_Type.勇者来袭战损加成:
                 SelfData.nInstace.SetBattleBuf(effectValue);
 
                 break;
-            case 9:
+            case (int)GameConfig.effect_Type.自身训练场收益:
                 if (nData != null)
                 {
                     nData.xlcsy += effectValue;
                     UpdateMonster(nData);
                 }
                 break;
-            case 10:
+            case (int)GameConfig.effect_Type.自身训练场消耗:
                 if (nData != null)
                 {
                     nData.xlcxh += effectValue;
                     UpdateMonster(nData);
                 }
                 break;
-            case 11:
+            case (int)GameConfig.effect_Type.种族最大数量加成:
                 if (nData != null)
                 {
                     nData.MaxNumber = nData.MaxNumber + (int)(nData.MaxNumber * effectValue);
                     UpdateMonster(nData);
                 }
                 break;
-            case 12:
+            case (int)GameConfig.effect_Type.随机道具:
                 var pack = C_pack.nInstace.GetRandom();
                 dPack nPackData = PackData.nInstace.GetPack(pack.id);
                 nPackData.number += (int)effectValue;
                 PackData.nInstace.SetNumber(nPackData);
                 break;
-            case 13:
+            case (int)GameConfig.effect_Type.技能点:
                 SelfData.nInstace.SetPointNumber((int)effectValue);
                 break;
-            case 14:
+            case (int)GameConfig.effect_Type.钻石:
                 SelfData.nInstace.SetMasonry((int)effectValue);
                 break;
-            case 15:
+            case (int)GameConfig.effect_Type.金币:
                 // Adds a fraction of the current cost, e.g. cost 200 with 0.5 adds 100.
                 SelfData.nInstace.SetCost((int)(SelfData.nInstace.cost * effectValue));
                 break;
-            case 16:
+            case (int)GameConfig.effect_Type.随机种族基础战力:
                 // Picks a monster by position in dictionary order; with no monsters the loop finds
                 // nothing and nothing changes.
                 int index = UnityEngine.Random.Range(0, monsterList.Count);
@@ -471,10 +471,10 @@ public class MonsterData : MonoBehaviour
                     n1++;
                 }
                 break;
-            case 17:
+            case (int)GameConfig.effect_Type.日常道具数量加成:
                 SelfData.nInstace.SetPropNumberBuf(effectValue);
                 break;
-            case 18:
+            case (int)GameConfig.effect_Type.随机种族基础数量:
                 int index1 = UnityEngine.Random.Range(0, monsterList.Count);
                 int n = 0;
                 foreach (KeyValuePair<int, dMonster> item in monsterList)
@@ -490,38 +490,38 @@ public class MonsterData : MonoBehaviour
                 }
 
                 break;
-            case 19:
+            case (int)GameConfig.effect_Type.勇者来袭奖励:
                 SelfData.nInstace.SetReward(effectValue);
 
                 break;
-            case 21:
+            case (int)GameConfig.effect_Type.勇者来袭战力:
                 SelfData.nInstace.SetKingAttBuf(effectValue);
 
                 break;
-            case 22:
+            case (int)GameConfig.effect_Type.所有种族繁殖速度加成:
                 SelfData.nInstace.SetBreedSpeed(effectValue);
 
                 break;
-            case 29:
+            case (int)GameConfig.effect_Type.商品升级所需金币减少:
                 SelfData.nInstace.SetShopUpBuf(effectValue);
                 break;
-            case 30:
+            case (int)GameConfig.effect_Type.经验等级的上限提升:
                 SelfData.nInstace.SetMaxLvelBuf((int)effectValue);
                 break;
-            case 31:
+            case (int)GameConfig.effect_Type.经验获取量提升:
                 SelfData.nInstace.SetExpBuf(effectValue);
                 break;
-            case 32:
+            case (int)GameConfig.effect_Type.需要升级的经验减少:
                 SelfData.nInstace.SetUpLvelBuf(effectValue);
                 break;
-            case 33:
+            case (int)GameConfig.effect_Type.训练场效果增加:
                 SelfData.nInstace.SetxlcEffectBuf(effectValue);
                 break;
-            case 34:
+            case (int)GameConfig.effect_Type.魔物数量上限增加比例:
                 SelfData.nInstace.SetKMaxNumberBuf(effectValue);
 
                 break;
-            case 36:
+            case (int)GameConfig.effect_Type.训练场花费:
                 SelfData.nInstace.SetxlcHFBuf(effectValue);
 
                 break;
@@ -538,11 +538,11 @@ public class MonsterData : MonoBehaviour
     {
         var item = C_Monster.nInstace.itemMonster[nData.id];
         int breed = C_Monster.nInstace.batchMonster[item.batch].breed;
-        if (nData.effectType == 2)
+        if (nData.effectType == (int)GameConfig.effect_Type.种族基础繁殖)
         {
             breed += nData.breedNumber;
         }
-        else if (nData.effectType == 22)
+        else if (nData.effectType == (int)GameConfig.effect_Type.所有种族繁殖速度加成)
         {
             breed += (int)(breed * nData.effectValue);
         }

@@ -117,7 +117,7 @@ public class SuperioData : MonoBehaviour
         nData.zmTime = SelfData.nInstace.nTime;
         dMonster monsterData = MonsterData.nInstace.monsterList[C_Superior.nInstace.superiorItem[nID].race];
         float attBuf = nData.attBuf / 100f;
-        MonsterData.nInstace.KingSetBuff(attBuf, 1, monsterData,null, null);
+        MonsterData.nInstace.KingSetBuff(attBuf, (int)GameConfig.effect_Type.种族战力加成, monsterData,null, null);
         //被动的技能类型，如果是主动就略过
         monsterData.tfLayer += nData.TalentBuf / 100f;
         // Only passive skills, where effect[0] is 0, apply at once to the race's monster data.
