@@ -121,7 +121,7 @@ public class BattlePanel : MonoBehaviour {
                     // by talent 9. With 100, 0.5 and 0.2: 150, then 150 + 30 = 180. Wave 1 gives
                     // none.
                     masonryAdd = (int)(C_PK.nInstace.itemPK[SelfData.nInstace.wave - 1].diamand * (1 + SelfData.nInstace.masonryBuf));
-                    masonryAdd += (int)(masonryAdd * PackData.nInstace.GetTalentBuf(9));
+                    masonryAdd += (int)(masonryAdd * PackData.nInstace.GetTalentBuf((int)GameConfig.Talent_buf.钻石获取增加));
                     SelfData.nInstace.SetMasonry(masonryAdd);
                 }
 
@@ -196,7 +196,7 @@ public class BattlePanel : MonoBehaviour {
         // The ad reward pays this same amount again.
         if (SelfData.nInstace.wave > 1) {       //这样读取是因为AD1要继续获得 合成石 所有必须为 上一个关卡获得的合成石
             gold = (int)(C_PK.nInstace.itemPK[SelfData.nInstace.wave - 1].diamand * (1 + SelfData.nInstace.masonryBuf));
-            gold += (int)(gold * PackData.nInstace.GetTalentBuf(9));
+            gold += (int)(gold * PackData.nInstace.GetTalentBuf((int)GameConfig.Talent_buf.钻石获取增加));
             SelfData.nInstace.SetMasonry(gold);
         }
         if (SelfData.nInstace.maxAtt < myAtt)

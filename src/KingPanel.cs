@@ -12,7 +12,7 @@ public class KingPanel : MonoBehaviour {
         // value of 0 or less means the cooldown is over.
         int tiemCut = SelfData.nInstace.clickMWTime + (int)C_Other.nInstace.GetOther("devil_cd").number[0] - SelfData.nInstace.nTime;
         float baseNumber = C_Other.nInstace.GetOther("initial_devil").number[0];
-        float talentBuf = PackData.nInstace.GetTalentBuf(7);
+        float talentBuf = PackData.nInstace.GetTalentBuf((int)GameConfig.Talent_buf.初始随机魔王);
         // With talent 7, recruiting the first commander skips the cooldown.
         if (superioDic.Count ==0 && talentBuf > 0)
             tiemCut = 0;

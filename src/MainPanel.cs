@@ -217,7 +217,7 @@ public class MainPanel : MonoBehaviour
             }
         }
         //转动抽奖
-        if (UnityEngine.Random.Range(0, 100) < (C_Other.nInstace.GetOther("pack_gain").number[0] + SelfData.nInstace.propBuf) * 100+ (int)PackData.nInstace.GetTalentBuf(5))
+        if (UnityEngine.Random.Range(0, 100) < (C_Other.nInstace.GetOther("pack_gain").number[0] + SelfData.nInstace.propBuf) * 100+ (int)PackData.nInstace.GetTalentBuf((int)GameConfig.Talent_buf.日常事件无奖励权重下降))
         {
             pack_item nPack = C_pack.nInstace.GetRandom();
             dPack nDataPack = PackData.nInstace.GetPack(nPack.id);
@@ -371,7 +371,7 @@ public class MainPanel : MonoBehaviour
                         {
                             // A trainer bonus raises the gain by the fraction xlcsy plus talent 3,
                             // e.g. 100 × (0.2 + 0.1) adds 30.
-                            att += (int)(att*(nMonster.xlcsy + PackData.nInstace.GetTalentBuf(3)));
+                            att += (int)(att*(nMonster.xlcsy + PackData.nInstace.GetTalentBuf((int)GameConfig.Talent_buf.训练场效果提升)));
                         }
 
                         sum += number;

@@ -546,7 +546,7 @@ public class MonsterData : MonoBehaviour
         {
             breed += (int)(breed * nData.effectValue);
         }
-        breed += (int)(breed * (nData.zsfyjc + PackData.nInstace.GetTalentBuf(4)));
+        breed += (int)(breed * (nData.zsfyjc + PackData.nInstace.GetTalentBuf((int)GameConfig.Talent_buf.魔物繁殖速度提升)));
         breed += (int)(breed * SelfData.nInstace.breedSpeed);
         return breed;
     }

@@ -365,7 +365,7 @@ public class SelfData : MonoBehaviour
     {
         // The exp bonus and talent 6 are fractions added on top. For 100 exp with expBuf 0.2 and
         // talent 0.1, this gives 100 + 30 = 130.
-        nExp = nExp + (int)(nExp * (expBuf+PackData.nInstace.GetTalentBuf(6)));
+        nExp = nExp + (int)(nExp * (expBuf+PackData.nInstace.GetTalentBuf((int)GameConfig.Talent_buf.经验获取提升)));
         exp += nExp;
         // The level cap is the configured base plus any maxLevelBuf gained from talents.
         int maxLeve = (int)C_Other.nInstace.GetOther("tech_initial").number[0]+maxLevelBuf;

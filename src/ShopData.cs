@@ -145,6 +145,6 @@ public class ShopData : MonoBehaviour
         int profit = (int)(nData.profit * shopLvl.profit);
         // The profit bonus adds costBuf plus talent 1 as a fraction. A base of 10 at a level
         // multiplier of 1.5 gives 15, and a bonus of 0.2 gives 15 + 3 = 18.
-        return profit + (int)(profit* (SelfData.nInstace.costBuf + PackData.nInstace.GetTalentBuf(1)));
+        return profit + (int)(profit* (SelfData.nInstace.costBuf + PackData.nInstace.GetTalentBuf((int)GameConfig.Talent_buf.商铺收益)));
     }
 }

@@ -71,7 +71,7 @@ public class StarPanel : MonoBehaviour
         SelfData.nInstace.name = nInput.text;
         SelfData.nInstace.wave = 1;
         //增加金币--等于备选金币
-        int iniGold = (int)C_Other.nInstace.GetOther("initial_gold").number[0] + (int)PackData.nInstace.GetTalentBuf(10);
+        int iniGold = (int)C_Other.nInstace.GetOther("initial_gold").number[0] + (int)PackData.nInstace.GetTalentBuf((int)GameConfig.Talent_buf.初始金币);
         SelfData.nInstace.SetCost(iniGold);
         //隐藏面板
         PanelManager.nInstace.ShowStar(false);

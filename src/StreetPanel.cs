@@ -90,7 +90,7 @@ public class StreetPanel : MonoBehaviour
                     nItem.Find("unlockBtn").gameObject.SetActive(false);
                     // Seconds left on the cooldown: last click time plus the shop's time plus both
                     // time buffs, minus the current time. A value of 0 or less means it is ready.
-                    int nWhile = dStreet.clickTime + C_Shop.nInstace.shopItems[item.Key].time + SelfData.nInstace.buildTimeBuf + (int)PackData.nInstace.GetTalentBuf(2) - SelfData.nInstace.nTime;
+                    int nWhile = dStreet.clickTime + C_Shop.nInstace.shopItems[item.Key].time + SelfData.nInstace.buildTimeBuf + (int)PackData.nInstace.GetTalentBuf((int)GameConfig.Talent_buf.商铺建造减少天数) - SelfData.nInstace.nTime;
                     bool isOkUp = false;
                     // A clickTime of -1 means the shop was never clicked, so there is no cooldown.
                     if (dStreet.clickTime == -1)

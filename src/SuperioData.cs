@@ -95,7 +95,7 @@ public class SuperioData : MonoBehaviour
         nData.attBuf= Random.Range(4, 20);
         nData.TalentBuf = Random.Range(4, 20);
         // The configured chance and the talent 8 bonus are fractions turned into a percent.
-        int rate = (int)((C_Other.nInstace.GetOther("devil_skill").number[0]+PackData.nInstace.GetTalentBuf(8)) * 100);        
+        int rate = (int)((C_Other.nInstace.GetOther("devil_skill").number[0]+PackData.nInstace.GetTalentBuf((int)GameConfig.Talent_buf.魔王技能获得概率提升)) * 100);        
         List<superior_skill> braids = new List<superior_skill>(C_Superior.nInstace.rSkill);
         int randomIndex = Random.Range(0, braids.Count);
         nData.batch.Add(braids[randomIndex].id);
