@@ -36,7 +36,7 @@ public class KnapsackPanel : MonoBehaviour
             tItem.Find("nameT").GetComponent<Text>().text = pItem.name;
             tItem.Find("descT").GetComponent<Text>().text = pItem.desc;
             tItem.Find("numberT").GetComponent<Text>().text = LanguageControy.GetTxt("1026") + ":" + i.Value.number;
-            if (pItem.gain_type == 4) //开宝箱的时候只能一个一个打开
+            if (pItem.gain_type == (int)GameConfig.gain_type.商店等级) //开宝箱的时候只能一个一个打开
             {
                 // Items with gain_type 4 get no amount field, so useClick falls back to a count of
                 // 1.
@@ -126,7 +126,7 @@ public class KnapsackPanel : MonoBehaviour
         }
         else if (pItem.target == 2)
         {
-            if (pItem.gain_type == 4)//开箱子
+            if (pItem.gain_type == (int)GameConfig.gain_type.商店等级)//开箱子
             {
                 // Lists only unlocked shops that still have a next level, i.e. shops this item can
                 // upgrade.

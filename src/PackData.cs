@@ -246,37 +246,37 @@ public class PackData : MonoBehaviour
 
         switch (C_pack.nInstace.itemPack[nPack.id].gain_type)
         {
-            case 1:
+            case (int)GameConfig.gain_type.金币:
                 int value = ShopData.nInstace.GetShopPric();
                 SelfData.nInstace.SetCost(value);
 
                 break;
-            case 2:
+            case (int)GameConfig.gain_type.魔物战力:
                 int att = C_Monster.nInstace.batchMonster[C_Monster.nInstace.itemMonster[monsterID].batch].strength;
                 MonsterData.nInstace.SetAtt(monsterID, att);
                 break;
-            case 3:
+            case (int)GameConfig.gain_type.魔物数量:
                 dMonster nMonster = MonsterData.nInstace.monsterList[monsterID];
                 monster_item nMonsterItem = C_Monster.nInstace.itemMonster[monsterID];
                 int number = C_Monster.nInstace.batchMonster[nMonsterItem.batch].breed;
                 nMonster.number += number;
                 MonsterData.nInstace.UpdateMonster(nMonster);
                 break;
-            case 4:
+            case (int)GameConfig.gain_type.商店等级:
                 // For this gain type monsterID carries a shop id.
                 dShop dShop = ShopData.nInstace.GetLevel(monsterID);
                 ShopData.nInstace.UsUpClick(monsterID, dShop.level + 1);
                 break;
-            case 5:
+            case (int)GameConfig.gain_type.技能点:
                 SelfData.nInstace.SetPointNumber(1);
                 break;
-            case 6:
+            case (int)GameConfig.gain_type.砖石:
                 var List = C_Other.nInstace.GetOther("pack_diamand").number;
                 // Diamond reward is drawn from the configured range with the upper bound excluded.
                 int anInt = UnityEngine.Random.Range((int)List[0], (int)List[1]);
                 SelfData.nInstace.SetMasonry(anInt);
                 break;
-            case 7:
+            case (int)GameConfig.gain_type.随机魔王:
                 float devilNumber = C_Other.nInstace.GetOther("initial_devil").number[0];
                 // At the monster-lord limit the item is refunded and the method returns before
                 // saving, so the refund is only in memory.
