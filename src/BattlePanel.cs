@@ -78,7 +78,7 @@ public class BattlePanel : MonoBehaviour {
             float loss = 0;
             // rat is at least 1 here because the win check has already passed; dividing by a diAtt
             // of 0 gives infinity, which picks the last tier.
-            float rat = (float)myAtt / (float)diAtt;
+            float rat = (float)myAtt / diAtt;
             // lossPK is scanned from the end, so the first tier whose times is below rat wins;
             // this assumes the tiers are sorted by ascending times. If no tier matches, the loss
             // stays 0.

@@ -112,7 +112,7 @@ public class MazePanel : MonoBehaviour
                     float nAtt = (MonsterData.nInstace.GetOneAtt(MonsterData.nInstace.monsterList[nRanks.monsterID]) / 20f) + 10;
                     nAtt *= UnityEngine.Random.Range(1, nmaxNumber);
                     nAtt = MonsterData.nInstace.GetExp(nAtt, nRanks.monsterID);
-                    itemT.Find("estimateT").GetComponent<Text>().text = LanguageControy.GetTxt("1021") + ":" + Mathf.CeilToInt((float)nAtt).ToString() + "*[1~" + nmaxNumber.ToString() + "]";//预计获得经验
+                    itemT.Find("estimateT").GetComponent<Text>().text = LanguageControy.GetTxt("1021") + ":" + Mathf.CeilToInt(nAtt).ToString() + "*[1~" + nmaxNumber.ToString() + "]";//预计获得经验
 
                     dMonster dm = MonsterData.nInstace.monsterList[nRanks.monsterID];
                     monster_item item = C_Monster.nInstace.itemMonster[dm.id];

@@ -390,7 +390,7 @@ namespace ServerSDK
                     if (rcmArray != null) {
                         _rcm_list.Clear();
                         foreach (System.Object single in rcmArray) {
-                            tmpData = RecomData.Parse(single as global::System.Collections.Hashtable);
+                            tmpData = RecomData.Parse(single as Hashtable);
                             if (tmpData != null) {
                                 _rcm_list.Add(tmpData);
                             }
