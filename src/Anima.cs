@@ -20,14 +20,14 @@ public class Anima : MonoBehaviour
     /// Killing the id first makes a repeated call restart the move instead of stacking tweens. The
     /// panel is moved to local Y 200, not by 200.
     /// </summary>
-    public static void ShowAnima1(Transform nTry, string id)
+    public static void ShowAnima1(Transform nPanel, string id)
     {
         DOTween.Kill(id);
-        Tweener dicTween = nTry.DOLocalMoveY(UpNumber, animaTime);
+        Tweener dicTween = nPanel.DOLocalMoveY(UpNumber, animaTime);
         dicTween.SetId(id);
         dicTween.onComplete = () =>
         {
-            nTry.gameObject.SetActive(false);
+            nPanel.gameObject.SetActive(false);
         };
     }
 

@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class ItemInput : MonoBehaviour
 {
-    public delegate void DragEvents(ItemInput nItemInput);
-    public event DragEvents dragEvents;
+    public delegate void InputEvents(ItemInput nItemInput);
+    public event InputEvents inputEvents;
     /// <summary>
     /// Holds whatever object the caller attaches, available in the callback for telling inputs
     /// apart.
@@ -15,12 +15,12 @@ public class ItemInput : MonoBehaviour
     /// <summary>
     /// 输入结束事件
     /// </summary>
-    /// <param name="nDragEvents"></param>
+    /// <param name="nInputEvents"></param>
 
-    public void InitInput(DragEvents nDragEvents, object idData)
+    public void InitInput(InputEvents nInputEvents, object idData)
     {
         // Assignment replaces any handler added before, so each input has a single callback.
-        dragEvents = nDragEvents;
+        inputEvents = nInputEvents;
         nData = idData;
     }
     /// <summary>
@@ -28,9 +28,9 @@ public class ItemInput : MonoBehaviour
     /// </summary>
     public void InputEnd()
     {
-        if(dragEvents != null)
+        if(inputEvents != null)
         {
-            dragEvents(this);
+            inputEvents(this);
         }
     }
 }

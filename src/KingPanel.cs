@@ -58,8 +58,8 @@ public class KingPanel : MonoBehaviour {
                 skillDes += C_Superior.nInstace.superiorSkill[skillID].desc +"\n";
             }
             parent.Find("skillT").GetComponent<Text>().text = skillDes;
-            monster_item itempery = C_Monster.nInstace.itemMonster[superior.race];
-            parent.Find("Image").GetComponent<Image>().sprite = GameScript.GetImg(itempery.picture);
+            monster_item raceItem = C_Monster.nInstace.itemMonster[superior.race];
+            parent.Find("Image").GetComponent<Image>().sprite = GameScript.GetImg(raceItem.picture);
             parent.Find("zbBtn").GetComponent<itemBtn>().InitBtn(EquipClick, nItem);
             parent.Find("zbBtn/Text").GetComponent<Text>().text = LanguageControy.GetTxt("1031");
             i++;

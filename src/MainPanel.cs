@@ -167,10 +167,10 @@ public class MainPanel : MonoBehaviour
                 int number = 10;
                 // Caps the skip at the turns left before the next battle, e.g. day 25 at time 18
                 // gives 7 turns, so a batch stops at the battle.
-                int leixingShijian = C_PK.nInstace.itemPK[SelfData.nInstace.wave].day- SelfData.nInstace.nTime;
-                if (leixingShijian < 10)
+                int restTime = C_PK.nInstace.itemPK[SelfData.nInstace.wave].day- SelfData.nInstace.nTime;
+                if (restTime < 10)
                 {
-                    number = leixingShijian;
+                    number = restTime;
                 }
 
                 for (int i = 0; i < number; i++)
@@ -271,7 +271,7 @@ public class MainPanel : MonoBehaviour
         string mStr = "";
         string weaStr = "";
         Dictionary<int, Dictionary<int, maze_item>> mItemList = C_maze.nInstace.mazeItem;
-        long monmey = 0;
+        long mazeExp = 0;
         // Loops over dungeon teams, one per unit of effect 1, and only teams holding a creature
         // roll for loot.
         for (int i = 0; i < pmMaze; i++)
@@ -320,7 +320,7 @@ public class MainPanel : MonoBehaviour
                         // number − 1, then ±20% after GetExp. E.g. attack 400 gives 30 per factor.
                         float att = (MonsterData.nInstace.GetOneAtt(MonsterData.nInstace.monsterList[nData.monsterID]) /20f + 10f) * UnityEngine.Random.Range(1, number);                        
                         att = (int)(MonsterData.nInstace.GetExp(att, nData.monsterID) * (UnityEngine.Random.Range(80, 120) / 100f));
-                        monmey += Mathf.CeilToInt(att);
+                        mazeExp += Mathf.CeilToInt(att);
                     }
                 }
             }
@@ -340,8 +340,8 @@ public class MainPanel : MonoBehaviour
 
 
         //自动训练
-        SelfData.nInstace.SetExp(monmey);
-        str = str + LanguageControy.GetTxt("1085") + ":" + dictSum + LanguageControy.GetTxt("1095")+";"+ monmey+" EXP"+"\n";
+        SelfData.nInstace.SetExp(mazeExp);
+        str = str + LanguageControy.GetTxt("1085") + ":" + dictSum + LanguageControy.GetTxt("1095")+";"+ mazeExp+" EXP"+"\n";
         Dictionary<int, dTrain> trianList = TrainData.nInstace.trainList;
         int sum = 0;//总训练费用统计
         // Training slots follow the child count of xlcPanel, and a slot counts only if its index

@@ -150,13 +150,13 @@ public class MazePanel : MonoBehaviour
     #region 升级
     public void UpLevelBtn(itemBtn btn)
     {
-        maze_item nsuper = (maze_item)btn.nData;
-        int nMCost = nsuper.cost;
+        maze_item nMaze = (maze_item)btn.nData;
+        int nMCost = nMaze.cost;
         // Passing a negative amount deducts; a false result leaves the level unchanged.
         if(SelfData.nInstace.SetCost(-nMCost))
         {
-            int nMLevel = MazeData.nInstace.GetLevel(nsuper.id);
-            MazeData.nInstace.SetLevel(nsuper.id, nMLevel+1);
+            int nMLevel = MazeData.nInstace.GetLevel(nMaze.id);
+            MazeData.nInstace.SetLevel(nMaze.id, nMLevel+1);
         }
 
         InitUI();

@@ -96,22 +96,22 @@ public class SuperioData : MonoBehaviour
         nData.TalentBuf = Random.Range(4, 20);
         // The configured chance and the talent 8 bonus are fractions turned into a percent.
         int rate = (int)((C_Other.nInstace.GetOther("devil_skill").number[0]+PackData.nInstace.GetTalentBuf((int)GameConfig.Talent_buf.魔王技能获得概率提升)) * 100);        
-        List<superior_skill> braids = new List<superior_skill>(C_Superior.nInstace.rSkill);
-        int randomIndex = Random.Range(0, braids.Count);
-        nData.batch.Add(braids[randomIndex].id);
+        List<superior_skill> skills = new List<superior_skill>(C_Superior.nInstace.rSkill);
+        int randomIndex = Random.Range(0, skills.Count);
+        nData.batch.Add(skills[randomIndex].id);
         // Drawn skills are removed from the copy so one boss never gets the same skill twice. The
         // third roll happens only if the second succeeded. The skill table needs 1 entry, or 3 if
         // both rolls succeed.
-        braids.RemoveAt(randomIndex);
+        skills.RemoveAt(randomIndex);
         if (Random.Range(0, 100) < rate)
         {
-            int randomIndex1 = Random.Range(0, braids.Count);
-            nData.batch.Add(braids[randomIndex1].id);
-            braids.RemoveAt(randomIndex1);
+            int randomIndex1 = Random.Range(0, skills.Count);
+            nData.batch.Add(skills[randomIndex1].id);
+            skills.RemoveAt(randomIndex1);
             if (Random.Range(0, 100) < rate)
             {
-                int randomIndex2 = Random.Range(0, braids.Count);
-                nData.batch.Add(braids[randomIndex2].id);
+                int randomIndex2 = Random.Range(0, skills.Count);
+                nData.batch.Add(skills[randomIndex2].id);
             }
         }
         nData.zmTime = SelfData.nInstace.nTime;
