@@ -9,7 +9,6 @@ using UnityEngine.UI;
 /// </summary>
 public class GuideControl : MonoBehaviour
 {
-    public GuideControl() { }
     /// <summary>
     /// 引导的集合
     /// </summary>

@@ -75,11 +75,10 @@ public class MazePanel : MonoBehaviour
 
 
         //迷宫派遣排数
-        int t = 1;
         {
             // Effect of building 1 is the number of expedition rows; the float is truncated, so
             // 2.9 gives 2 rows.
-            int nNumber = (int)MazeData.nInstace.GetEffect(t);
+            int nNumber = (int)MazeData.nInstace.GetEffect(1);
             for (int i = 0; i < nNumber; i++)
             {
                 Transform itemT = GameConfig.GetParentItem(pqParent, i);
