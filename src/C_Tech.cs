@@ -45,8 +45,8 @@ public class C_Tech : MonoBehaviour
     public static C_Tech nInstace;
 
     /// <summary>
-    /// The four tech tables each read their id from a different column: base_id, def_id and
-    /// monster_id.
+    /// The three tech branch tables each read their id from a different column: base_id, def_id
+    /// and monster_id.
     /// </summary>
     public Dictionary<int, tech_base> techBase = new Dictionary<int, tech_base>();
     public Dictionary<int, tech_def> techDef = new Dictionary<int, tech_def>();
