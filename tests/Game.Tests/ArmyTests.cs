@@ -1,4 +1,4 @@
-// Jobs 8 to 14 (maze, training, commanders, bag, shop, statistics, battle) played by clicks, and the
+// The maze, training, commanders, bag, shop, statistics and battle played by clicks, and the
 // rules they rest on: maze, training and talent costs and levels, battle losses, rewards and
 // clearance, the weighted item draw, the bag's amount clamping, too few diamonds.
 using System.Collections.Generic;

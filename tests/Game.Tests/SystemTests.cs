@@ -1,5 +1,5 @@
 // Tests of the game's systems: pop-ups, sound, language, ads, analytics, server settings, saves and
-// the Test scene (jobs 15 to 22), then the rules they rest on.
+// the Test scene, then the rules they rest on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -544,7 +544,7 @@ public class SystemSaveTests : SystemPlay
         Assert.Equal(LanguageControy.GetTxt("1109") + 1, Text("Canvas/StatisticsPanel/maxAttT"));
         Assert.Equal(LanguageControy.GetTxt("1083") + power, Text("Canvas/StatisticsPanel/maxKingT"));
 
-        // Issue 8: the next run's defeat still shows the best power of the one before.
+        // The next run's defeat still shows the best power of the one before.
         Do("click Canvas/StatisticsPanel/CloseBtn");
         NewGame("Again");
         Do("click Canvas/MainPanel/tjBtn", "click Canvas/StatisticsPanel/fGameBtn");

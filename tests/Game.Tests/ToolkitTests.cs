@@ -1,4 +1,4 @@
-// The toolkit (jobs 23 to 30 of shared/JOBS.md), called as its callers would, in the Game scene.
+// The toolkit, called as its callers would, in the Game scene.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;

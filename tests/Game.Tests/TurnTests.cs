@@ -1,4 +1,4 @@
-// Jobs 2 to 7 (next turn, ten turns, diamonds for an ad, street, research, races) played by clicks,
+// Next turn, ten turns, diamonds for an ad, street, research and races played by clicks,
 // then the rules they rest on: ValueAddUnit, street, research, buffs, breeding, too little gold.
 using Xunit;
 
