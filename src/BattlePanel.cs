@@ -128,8 +128,8 @@ public class BattlePanel : MonoBehaviour {
                 // Save data is wiped only after the clearance count, stones and play statistics
                 // are stored, so those values are read before the reset.
                 SaveData.DeletAll();
-                clearancePanel.transform.Find("Body4").GetComponent<Text>().text = SelfData.nInstace.cost.ToString() ?? "";
-                clearancePanel.transform.Find("Body5").GetComponent<Text>().text = masonryAdd.ToString() ?? "";
+                clearancePanel.transform.Find("Body4").GetComponent<Text>().text = SelfData.nInstace.cost.ToString();
+                clearancePanel.transform.Find("Body5").GetComponent<Text>().text = masonryAdd.ToString();
                 // The ad button grants masonryAdd a second time, so watching it doubles the
                 // stones.
                 adFailBtn.GetComponent<itemBtn>().InitBtn(FailLockAD, masonryAdd);
@@ -208,8 +208,8 @@ public class BattlePanel : MonoBehaviour {
         failPanel.transform.Find("Body1").GetComponent<Text>().text = LanguageControy.GetTxt("1044") + LanguageControy.GetTxt("1042") + SelfData.nInstace.wave.ToString() + LanguageControy.GetTxt("1075");
         failPanel.transform.Find("Body2").GetComponent<Text>().text = LanguageControy.GetTxt("1072") + LanguageControy.GetTxt("1025") + myAtt.ToString() ;
         failPanel.transform.Find("Body3").GetComponent<Text>().text = LanguageControy.GetTxt("1077") + LanguageControy.GetTxt("1025") + SelfData.nInstace.maxAtt.ToString();
-        failPanel.transform.Find("Body4").GetComponent<Text>().text = SelfData.nInstace.cost.ToString() ?? "";
-        failPanel.transform.Find("Body5").GetComponent<Text>().text = gold.ToString() ?? "";
+        failPanel.transform.Find("Body4").GetComponent<Text>().text = SelfData.nInstace.cost.ToString();
+        failPanel.transform.Find("Body5").GetComponent<Text>().text = gold.ToString();
         adFailBtn.GetComponent<itemBtn>().InitBtn(FailLockAD, gold);
         SelfData.nInstace.SetPlayNumber();
     }

@@ -116,7 +116,7 @@ public class MazePanel : MonoBehaviour
                     dMonster dm = MonsterData.nInstace.monsterList[nRanks.monsterID];
                     monster_item item = C_Monster.nInstace.itemMonster[dm.id];
                     itemT.Find("nameT").GetComponent<Text>().text = item.name;
-                    itemT.Find("attT").GetComponent<Text>().text = dm.att.ToString() ?? "";
+                    itemT.Find("attT").GetComponent<Text>().text = dm.att.ToString();
                     itemT.Find("zzBtn/BG").GetComponent<Image>().sprite =GameScript.GetImg(item.picture);
                 }
                 

@@ -73,7 +73,7 @@ public class RaceListPanel : MonoBehaviour
 
             itemT.Find("Img").GetComponent<Image>().sprite = GameScript.GetImg(item.picture);
             itemT.Find("nameT").GetComponent<Text>().text = item.name;
-            itemT.Find("attT").GetComponent<Text>().text = dM.att.ToString() ?? "";
+            itemT.Find("attT").GetComponent<Text>().text = dM.att.ToString();
             itemT.Find("numberT").GetComponent<Text>().text = dM.number.ToString() + "/" + dM.MaxNumber.ToString();
 
             itemT.Find("upBtn/Text").GetComponent<Text>().text = LanguageControy.GetTxt("1099");
@@ -91,7 +91,7 @@ public class RaceListPanel : MonoBehaviour
 
             itemT.Find("Img").GetComponent<Image>().sprite = GameScript.GetImg(item.picture);
             itemT.Find("nameT").GetComponent<Text>().text = item.name;
-            itemT.Find("attT").GetComponent<Text>().text = obj.Value.att.ToString() ?? "";
+            itemT.Find("attT").GetComponent<Text>().text = obj.Value.att.ToString();
             itemT.Find("numberT").GetComponent<Text>().text = obj.Value.number.ToString() + "/" + obj.Value.MaxNumber.ToString();
 
             itemT.Find("upBtn/Text").GetComponent<Text>().text = LanguageControy.GetTxt("1065");

@@ -29,7 +29,7 @@ public class RacePanel : MonoBehaviour
             itemT.Find("nameT").GetComponent<Text>().text = item.name;
             itemT.Find("effectT").GetComponent<Text>().text = item.tech_desc;
             itemT.Find("numberT").GetComponent<Text>().text = dm.number.ToString() + "/" + MonsterData.GetMonsterMaxNumber(dm).ToString();
-            itemT.Find("attT").GetComponent<Text>().text = dm.att.ToString() ?? "";
+            itemT.Find("attT").GetComponent<Text>().text = dm.att.ToString();
 
             float nZll = MonsterData.nInstace.monsterList[obj.Key].zlLayer;
             if (nZll > 0 || SelfData.nInstace.attLayer > 0)
@@ -68,7 +68,7 @@ public class RacePanel : MonoBehaviour
             // Cap shown for an unrecruited race is the initial number times (1 + buff); the cast
             // binds to the config value before multiplying.
             itemT.Find("numberT").GetComponent<Text>().text = batch.breed.ToString() + "/" + ((int)C_Other.nInstace.GetOther("initial_number").number[0] * (1+SelfData.nInstace.kingMaxNumberBuf)).ToString(); ;
-            itemT.Find("attT").GetComponent<Text>().text = batch.strength.ToString() ?? "";
+            itemT.Find("attT").GetComponent<Text>().text = batch.strength.ToString();
 
             itemT.Find("Button/Text").GetComponent<Text>().text = LanguageControy.GetTxt("1028");
 
